@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Animator state behaviour with no added logic.
+/// </summary>
+public class JumpTypeSaltoForward : StateMachineBehaviour
+{
+}
