@@ -63,6 +63,8 @@ public class HUD : MonoBehaviour
         // destroyed, or the handler keeps the dead HUD alive.
         RewardManager.OnRewardItemUnlocked += this.OnRewardItemUnlocked;
 
+        GameEngineSingleton<RewardManager>.Instance.StartNewGame();
+
         // selectedGameModeDefinition is read here before the null check below, so it has to be set
         // before the scene loads.
         if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode != GameMode.Tutorial)
@@ -201,6 +203,7 @@ public class HUD : MonoBehaviour
     /// </summary>
     public void OnRestartClicked()
     {
+        UnregisterCallbacks();
         global.Restart();
         this.platformIndicator.Restart();
         this.timeIndicator.Restart();

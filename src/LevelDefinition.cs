@@ -5,7 +5,6 @@ using UnityEngine.Purchasing;
 #if UNITY_ANALYTICS
 using UnityEngine.Analytics;
 #endif
-using GameEngine;
 
 [System.Serializable]
 public class LevelDefinition : ScriptableObject

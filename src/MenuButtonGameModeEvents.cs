@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using GameEngine;
 
 /// <summary>
 /// Game mode button for events that also shows overall accuracy and collected stars for its mode.

@@ -1,4 +1,3 @@
-using GameEngine;
 
 /// <summary>
 /// Tutorial button that skips the mode menu and starts the tutorial level directly.

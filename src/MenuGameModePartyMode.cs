@@ -359,13 +359,13 @@ public class MenuGameModePartyMode : Menu
 
                     if (clearRoundOnStart)
                     {
-                        // Checked before rank 1, so when everyone ties the loser marker wins.
-                        if (ranking == GetWorstRankInRound())
-                        {
-                            player.imageLoserRound.gameObject.SetActive(true);
-                        } else if (ranking==1)
+                        // Rank 1 is checked first, so when everyone ties all are winners.
+                        if (ranking == 1)
                         {
                             player.imageWinnerRound.gameObject.SetActive(true);
+                        } else if (ranking == GetWorstRankInRound())
+                        {
+                            player.imageLoserRound.gameObject.SetActive(true);
                         }
                     }
                     player.labelGoals.text = "ACCURACY  " + player.player.accuracy + "%";

@@ -1,4 +1,3 @@
-using GameEngine;
 using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
@@ -178,6 +177,7 @@ public class MenuGameModeQuickGame : Menu
 			return;
 
 		PlayerProfile.Instance.SetLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, null, this.levelSelected);
+		this.levelSelected.IncWatchedVideos();
 
 		// unlock
 		this.levelSelectedNode.Unlock();

@@ -96,8 +96,7 @@ public class MenuOptions : Menu
     public void OnAudioChanged(bool muted)
     {
         GameEngineSingleton<GameEngineAudio>.Instance.Click();
-        // The argument is inverted: muted true turns sound on.
-        GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = !muted;
+        GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = muted;
         UpdateOptions();
 
         if (GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio)
@@ -122,11 +121,30 @@ public class MenuOptions : Menu
         menuManager.BackMenu();
     }
 
-    /// <summary>
-    /// Only plays the click sound; no progress is reset.
-    /// </summary>
     public void ResetGameProgress()
     {
         GameEngineSingleton<GameEngineAudio>.Instance.Click();
+        Dialog dialog = Instantiate(prefabDialog.gameObject).GetComponent<Dialog>();
+        dialog.labelHeader.text = "RESET PROGRESS";
+        dialog.labelButtonLeft.text = "Cancel";
+        dialog.labelButtonRight.text = "Reset";
+        dialog.labelTitle.text = "Please confirm that you want to reset your progress!";
+        dialog.labelText.text = string.Empty;
+        dialog.onRightButton = OnResetGameProgressConfirm;
+        dialog.initialSelectedGameObject = dialog.panelButtonRight;
+        menuManager.PushMenu(dialog);
+    }
+
+    /// <summary>
+    /// Clears the stored progress, then reloads the reward items' state from the emptied storage.
+    /// </summary>
+    public void OnResetGameProgressConfirm()
+    {
+        GameEngineSingleton<GameEngineStorage>.Instance.plist = new GameEnginePropertyList();
+        foreach (RewardItem rewardItem in GameEngineSingleton<RewardManager>.Instance.rewardItems)
+        {
+            rewardItem.UpdateFromStorage();
+        }
+        GameEngineSingleton<GameEngineStorage>.Instance.Save();
     }
 }

@@ -70,7 +70,9 @@ public class MenuReward : Menu
         // Old nodes are destroyed before rebuilding so entries are not doubled on reopen.
         GameEngineMisc.DestroyChildGameObjects(scrollRect.content.transform);
 
-		List<RewardItem> rewards = GameEngineSingleton<RewardManager>.Instance.rewardItems;
+		// Sorted on a copy, so the reward manager keeps its definition order.
+		List<RewardItem> rewards = new List<RewardItem>(GameEngineSingleton<RewardManager>.Instance.rewardItems);
+		rewards.Sort(SortRewardItems);
 
         bool first = true;		
 

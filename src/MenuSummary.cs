@@ -63,13 +63,13 @@ public class MenuSummary : Menu
 		if (player.finalLandingResult == LandingResult.Success)
 		{
 			canvasGroupsStats.gameObject.SetActive(true);
-			// Stats start fully transparent. Only the alpha is reset here, and the panel is shown
-			// again further down.
+			// Stats start fully transparent and fade in.
 			canvasGroupsStats.alpha = 0.0f;
+			canvasGroupsStats.DOFade(1.0f, 1.0f);
 
 			labelFlyHeightValue.text = "" + player.flyingHeight.ToString("0.00") + " M";
 
-			labelJumpOffSpeedValue.text = "" + player.jumpOffSpeed.ToString("0.00") + " KM/H";
+			labelJumpOffSpeedValue.text = "" + (player.jumpOffSpeed * Defs.speedToKmhRatio).ToString("0.00") + " KM/H";
 
 			labelMaximumSpeedValue.text = "" + (player.highestSpeed * Defs.speedToKmhRatio).ToString("0.00") + " KM/H";
 
@@ -126,6 +126,11 @@ public class MenuSummary : Menu
 				labelHeader.text = "TIMEOUT";
 			}
 			else 
+			if (player.hasMissedIntermediate)
+			{
+				labelHeader.text = "MISSED A PLATFORM";
+			}
+			else 
 			if (player.finalLandingResult == LandingResult.Fail)
 			{
 				labelHeader.text = "MISSED PLATFORM";
@@ -134,11 +139,6 @@ public class MenuSummary : Menu
 			if (player.hasCollided)
 			{
 				labelHeader.text = "CRASHED";
-			}
-			else 
-			if (player.hasMissedIntermediate)
-			{
-				labelHeader.text = "MISSED A PLATFORM";
 			}
 
 			labelAction.text = "RETRY";
@@ -190,7 +190,12 @@ public class MenuSummary : Menu
 			LevelDefinition levelDefinition = GameEngineSingleton<PlayerProfile>.Instance.GetNextLevel(GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition,
 																										GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition,
 																										GameEngineSingleton<PlayerProfile>.Instance.selectedLevelDefinition);
-			if (levelDefinition != null)
+			// A quick game stores it where the quick-game list restores its selection from.
+			if (levelDefinition != null && GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition == null)
+			{
+				GameEngineSingleton<GameEngineStorage>.Instance.plist.setString("QuickGame_Level", levelDefinition.name);
+			}
+			else if (levelDefinition != null)
 			{
 				GameEngineSingleton<PlayerProfile>.Instance.SetLastPlayedLevel(levelDefinition, 
                                                                                GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition, GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition);

@@ -258,7 +258,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
         return accuracy / eventDefinition.levels.Count;
     }
 
-    public int GetOverallAccuracy(GameModeDefinition gameMode) {
+    public int GetOverallAccuracy(GameModeDefinition gameMode = null) {
         int accuracy = 0;
         int nbChecked = 0;
 

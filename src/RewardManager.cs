@@ -96,10 +96,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 			{
 				if (rewardCondition.perGame)
 				{
-					// Reads the counter under the type name only, while CheckForEarnedReward
-					// appends optionalKey; a per-game condition with a key starts from the unkeyed
-					// value.
-					rewardCondition.valueOnGameStart = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(rewardCondition.rewardConditionType.ToString(), 0);
+					rewardCondition.valueOnGameStart = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(rewardCondition.rewardConditionType.ToString() + (rewardCondition.optionalKey == null ? string.Empty : rewardCondition.optionalKey), 0);
 				}
 				else
 				{

@@ -37,16 +37,10 @@ public class RotorPlane : MonoBehaviour
 
 	void Start () 
 	{
-		// Direction is fixed once at Start, before LateUpdate's rotation runs for the first time.
+		// Direction is fixed once at Start; a right-facing plane is turned around once.
 		facingLeft = transform.forward.x < 0;
-	}
-
-	void LateUpdate ()
-	{
 		if(!facingLeft)
 		{
-			// Runs every frame, so a right-facing plane turns 180 degrees each frame and
-			// alternates between two orientations.
 			transform.Rotate(Vector3.up, 180);
 		}
 	}

@@ -1,0 +1,253 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>The typed commands: each runs the input it names, lets frames pass and returns what it saw.</summary>
+public class Commands
+{
+	public const float frameTime = 1f / 60f;
+
+	public string Run(string line)
+	{
+		string[] words = line.Trim().Split(new char[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (words.Length == 0)
+			return string.Empty;
+		string before = State();
+		string result;
+		try
+		{
+			result = Execute(words);
+		}
+		catch (CommandError e)
+		{
+			return "error: " + e.Message;
+		}
+		catch (System.Reflection.TargetInvocationException e)
+		{
+			// As Unity logs an exception in a click handler and plays on.
+			result = e.InnerException.ToString();
+		}
+		string after = State();
+		return after != before ? result + "\n" + after : result;
+	}
+
+	string Execute(string[] words)
+	{
+		string arg = words.Length > 1 ? words[1] : null;
+		switch (words[0])
+		{
+			case "tap":
+				Host.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
+				Frames(1);
+				return "tapped";
+			case "press":
+				Host.PressButton(Need(arg, "button"));
+				Frames(1);
+				return "pressed " + arg;
+			case "click":
+				Click(Active(arg));
+				return "clicked " + arg;
+			case "type":
+				InputField field = Component<InputField>(Active(arg));
+				field.text = words.Length > 2 ? words[2] : string.Empty;
+				field.onEndEdit.Invoke(field.text);
+				Frames(1);
+				return arg + " = " + field.text;
+			case "page":
+				Component<GameEngineSnapScrollView>(Active(arg)).ScrollTo(Number(words), false);
+				Frames(1);
+				return "paged " + arg + " to " + words[2];
+			case "wait":
+				float seconds;
+				if (!float.TryParse(Need(arg, "seconds"), NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
+					throw new CommandError("not a number: " + arg);
+				Frames(Mathf.RoundToInt(seconds * 60f));
+				return "waited " + arg + " s";
+			case "show":
+				return Show(arg);
+			case "menu":
+				return State();
+			case "quit":
+				Application.Quit();
+				return "bye";
+			default:
+				throw new CommandError("unknown command '" + words[0] + "' (tap, press, click, type, page, wait, show, menu, quit)");
+		}
+	}
+
+	static void Frames(int count)
+	{
+		for (int i = 0; i < count && !Host.quit; i++)
+		{
+			Host.RunFrame(frameTime);
+		}
+	}
+
+	static void Click(GameObject go)
+	{
+		Button button = Component<Button>(go);
+		bool interactable = button.interactable && button.enabled;
+		for (Transform t = go.transform; t != null; t = t.parent)
+		{
+			CanvasGroup group = t.GetComponent<CanvasGroup>();
+			interactable &= group == null || group.interactable;
+		}
+		if (!interactable)
+			throw new CommandError(go.name + " is not interactable");
+		button.onClick.Invoke();
+		Frames(1);
+	}
+
+	/// <summary>The scene and the current menu of each menu manager.</summary>
+	static string State()
+	{
+		List<string> menus = new List<string>();
+		foreach (GameEngineMenuManager manager in UnityEngine.Object.FindObjectsOfType<GameEngineMenuManager>())
+		{
+			menus.Add(manager.CurrentMenu != null ? manager.CurrentMenu.name : "none");
+		}
+		return "scene " + Application.loadedLevelName + ", menu " + (menus.Count == 0 ? "none" : string.Join(", ", menus.ToArray()));
+	}
+
+	static string Show(string name)
+	{
+		GameObject go = Find(Need(name, "object"));
+		if (go == null)
+			throw new CommandError("no object '" + name + "'");
+		List<string> parts = new List<string>();
+		Text text = go.GetComponent<Text>();
+		TMPro.TextMeshPro mesh = go.GetComponent<TMPro.TextMeshPro>();
+		InputField field = go.GetComponent<InputField>();
+		if (text != null)
+			parts.Add("\"" + text.text + "\"");
+		else if (mesh != null)
+			parts.Add("\"" + mesh.text + "\"");
+		else if (field != null)
+			parts.Add("\"" + field.text + "\"");
+		parts.Add(go.activeInHierarchy ? "active" : "inactive");
+		Image image = go.GetComponent<Image>();
+		if (image != null && text == null)
+		{
+			if (!image.enabled)
+				parts.Add("image off");
+			if (image.sprite != null && image.sprite.name != go.name)
+				parts.Add("sprite " + image.sprite.name);
+			Color c = image.color;
+			if (c.r != 1f || c.g != 1f || c.b != 1f || c.a != 1f)
+				parts.Add(string.Format(CultureInfo.InvariantCulture, "color {0:0.##} {1:0.##} {2:0.##} {3:0.##}", c.r, c.g, c.b, c.a));
+			if (go.GetComponent<Button>() == null && image.rectTransform != null)
+				parts.Add("width " + image.rectTransform.rect.width);
+			if (image.fillAmount < 1f)
+				parts.Add(string.Format(CultureInfo.InvariantCulture, "fill {0:0.##}", image.fillAmount));
+		}
+		GameEngineSnapScrollView pages = go.GetComponent<GameEngineSnapScrollView>();
+		if (pages != null && pages.content.childCount > 0)
+			parts.Add("page " + Mathf.RoundToInt(pages.horizontalNormalizedPosition * (pages.content.childCount - 1)) + " of " + pages.content.childCount);
+		Button button = go.GetComponent<Button>();
+		if (button != null && !button.interactable)
+			parts.Add("not interactable");
+		foreach (AudioSource source in go.GetComponents<AudioSource>())
+		{
+			if (source.clip != null)
+				parts.Add((source.isPlaying ? "playing " : "stopped ") + source.clip.name + (source.mute ? " (muted)" : string.Empty));
+		}
+		CanvasGroup group = go.GetComponent<CanvasGroup>();
+		if (group != null)
+			parts.Add(string.Format(CultureInfo.InvariantCulture, "alpha {0:0.##}{1}", group.alpha, group.interactable ? string.Empty : " not interactable"));
+		return name + ": " + string.Join(", ", parts.ToArray());
+	}
+
+	static GameObject Active(string name)
+	{
+		GameObject go = Find(Need(name, "object"));
+		if (go == null)
+			throw new CommandError("no object '" + name + "'");
+		if (!go.activeInHierarchy)
+			throw new CommandError(name + " is inactive");
+		return go;
+	}
+
+	/// <summary>
+	/// GameObject.Find, else any object (an active one first) on that path, where a step may skip
+	/// levels or be a child's index, and a name also matches its "(Clone)".
+	/// </summary>
+	static GameObject Find(string name)
+	{
+		GameObject go = GameObject.Find(name);
+		if (go != null)
+			return go;
+		string[] path = name.Split('/');
+		GameObject inactive = null;
+		foreach (Transform root in UnityEngine.Object.FindObjectsOfType<Transform>())
+		{
+			if (root.parent != null)
+				continue;
+			foreach (Transform t in root.GetComponentsInChildren<Transform>(true))
+			{
+				Transform found = Walk(t, path);
+				if (found != null && found.gameObject.activeInHierarchy)
+					return found.gameObject;
+				if (found != null && inactive == null)
+					inactive = found.gameObject;
+			}
+		}
+		return inactive;
+	}
+
+	static Transform Walk(Transform t, string[] path)
+	{
+		if (!Named(t, path[0]))
+			return null;
+		for (int i = 1; i < path.Length && t != null; i++)
+		{
+			Transform next = null;
+			foreach (Transform below in t.GetComponentsInChildren<Transform>(true))
+			{
+				if (next == null && below != t && Named(below, path[i]))
+					next = below;
+			}
+			int index;
+			if (next == null && int.TryParse(path[i], out index) && index >= 0 && index < t.childCount)
+				next = t.GetChild(index);
+			t = next;
+		}
+		return t;
+	}
+
+	static bool Named(Transform t, string name)
+	{
+		return t.name == name || t.name == name + "(Clone)";
+	}
+
+	static T Component<T>(GameObject go) where T : Component
+	{
+		T component = go.GetComponent<T>();
+		if (component == null)
+			throw new CommandError(go.name + " has no " + typeof(T).Name);
+		return component;
+	}
+
+	static string Need(string arg, string what)
+	{
+		if (arg == null)
+			throw new CommandError("missing " + what);
+		return arg;
+	}
+
+	static int Number(string[] words)
+	{
+		int n;
+		if (words.Length < 3 || !int.TryParse(words[2], out n))
+			throw new CommandError("missing page number");
+		return n;
+	}
+
+	class CommandError : Exception
+	{
+		public CommandError(string message) : base(message)
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using UnityEngine;
+
+[System.Serializable]
+public class CharacterDefinition : RewardItem
+{
+	public GameEngineAnimatedCharacter prefabAnimatedCharacter;
+	public float rotationOffsetY;
+	public float positionffsetY;
+	public bool hasCape;
+}

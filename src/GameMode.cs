@@ -1,0 +1,7 @@
+public enum GameMode
+{
+	Tutorial,
+	QuickGame,
+	Events,
+	Party
+}

@@ -1,0 +1,6 @@
+public enum LandingResult
+{
+	None,
+	Success,
+	Fail
+}

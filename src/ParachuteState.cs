@@ -1,0 +1,6 @@
+public enum ParachuteState
+{
+	Open,
+	Close,
+	Idle
+}

@@ -1,0 +1,5 @@
+public enum PlatformDirection
+{
+	Left,
+	Right
+}

@@ -1,0 +1,12 @@
+public enum PlayerState
+{
+	Idle,
+	Walk,
+	WalkBack,
+	Run,
+	Fly,
+	Parachute,
+	Landed,
+	Collided,
+	Overstep
+}
