@@ -27,7 +27,8 @@ public class Commands
 		catch (System.Reflection.TargetInvocationException e)
 		{
 			// As Unity logs an exception in a click handler and plays on.
-			result = e.InnerException.ToString();
+			Host.log(e.InnerException.ToString());
+			result = "exception: " + e.InnerException.Message;
 		}
 		string after = State();
 		return after != before ? result + "\n" + after : result;
@@ -56,7 +57,10 @@ public class Commands
 				Frames(1);
 				return arg + " = " + field.text;
 			case "page":
-				Component<GameEngineSnapScrollView>(Active(arg)).ScrollTo(Number(words), false);
+				int page;
+				if (words.Length < 3 || !int.TryParse(words[2], out page))
+					throw new CommandError("missing page number");
+				Component<GameEngineSnapScrollView>(Active(arg)).ScrollTo(page, false);
 				Frames(1);
 				return "paged " + arg + " to " + words[2];
 			case "wait":
@@ -97,7 +101,8 @@ public class Commands
 		if (!interactable)
 			throw new CommandError(go.name + " is not interactable");
 		button.onClick.Invoke();
-		Frames(1);
+		// The second frame starts what a scene load made.
+		Frames(2);
 	}
 
 	/// <summary>The scene and the current menu of each menu manager.</summary>
@@ -117,18 +122,21 @@ public class Commands
 		if (go == null)
 			throw new CommandError("no object '" + name + "'");
 		List<string> parts = new List<string>();
-		Text text = go.GetComponent<Text>();
+		Button button = go.GetComponent<Button>();
+		Text[] texts = go.GetComponentsInChildren<Text>(true);
+		Text text = go.GetComponent<Text>() ?? (button != null && texts.Length > 0 ? texts[0] : null);
 		TMPro.TextMeshPro mesh = go.GetComponent<TMPro.TextMeshPro>();
 		InputField field = go.GetComponent<InputField>();
-		if (text != null)
-			parts.Add("\"" + text.text + "\"");
-		else if (mesh != null)
-			parts.Add("\"" + mesh.text + "\"");
-		else if (field != null)
-			parts.Add("\"" + field.text + "\"");
+		Behaviour shown = text != null ? text : mesh != null ? mesh : (Behaviour)field;
+		if (shown != null)
+			parts.Add("\"" + (text != null ? text.text : mesh != null ? mesh.text : field.text) + "\"");
 		parts.Add(go.activeInHierarchy ? "active" : "inactive");
+		if (shown != null && !shown.enabled)
+			parts.Add("hidden");
+		if (mesh != null && mesh.alpha < 1f)
+			parts.Add(string.Format(CultureInfo.InvariantCulture, "alpha {0:0.##}", mesh.alpha));
 		Image image = go.GetComponent<Image>();
-		if (image != null && text == null)
+		if (image != null && go.GetComponent<Text>() == null)
 		{
 			if (!image.enabled)
 				parts.Add("image off");
@@ -137,7 +145,7 @@ public class Commands
 			Color c = image.color;
 			if (c.r != 1f || c.g != 1f || c.b != 1f || c.a != 1f)
 				parts.Add(string.Format(CultureInfo.InvariantCulture, "color {0:0.##} {1:0.##} {2:0.##} {3:0.##}", c.r, c.g, c.b, c.a));
-			if (go.GetComponent<Button>() == null && image.rectTransform != null)
+			if (button == null && image.rectTransform != null)
 				parts.Add("width " + image.rectTransform.rect.width);
 			if (image.fillAmount < 1f)
 				parts.Add(string.Format(CultureInfo.InvariantCulture, "fill {0:0.##}", image.fillAmount));
@@ -145,7 +153,6 @@ public class Commands
 		GameEngineSnapScrollView pages = go.GetComponent<GameEngineSnapScrollView>();
 		if (pages != null && pages.content.childCount > 0)
 			parts.Add("page " + Mathf.RoundToInt(pages.horizontalNormalizedPosition * (pages.content.childCount - 1)) + " of " + pages.content.childCount);
-		Button button = go.GetComponent<Button>();
 		if (button != null && !button.interactable)
 			parts.Add("not interactable");
 		foreach (AudioSource source in go.GetComponents<AudioSource>())
@@ -153,10 +160,33 @@ public class Commands
 			if (source.clip != null)
 				parts.Add((source.isPlaying ? "playing " : "stopped ") + source.clip.name + (source.mute ? " (muted)" : string.Empty));
 		}
+		if (go.GetComponent<Text>() == null && mesh == null && field == null && go.transform.childCount > (button != null ? 1 : 0))
+			parts.Add("children " + Children(go.transform));
 		CanvasGroup group = go.GetComponent<CanvasGroup>();
 		if (group != null)
 			parts.Add(string.Format(CultureInfo.InvariantCulture, "alpha {0:0.##}{1}", group.alpha, group.interactable ? string.Empty : " not interactable"));
 		return name + ": " + string.Join(", ", parts.ToArray());
+	}
+
+	/// <summary>Each child's index and name, with the first text shown under it.</summary>
+	static string Children(Transform parent)
+	{
+		List<string> children = new List<string>();
+		for (int i = 0; i < parent.childCount; i++)
+		{
+			Transform child = parent.GetChild(i);
+			string label = child.name;
+			foreach (Text text in child.GetComponentsInChildren<Text>())
+			{
+				if (text.text.Length > 0)
+				{
+					label += " \"" + text.text + "\"";
+					break;
+				}
+			}
+			children.Add(i + " " + label + (child.gameObject.activeSelf ? string.Empty : " (inactive)"));
+		}
+		return "[" + string.Join("; ", children.ToArray()) + "]";
 	}
 
 	static GameObject Active(string name)
@@ -234,14 +264,6 @@ public class Commands
 		if (arg == null)
 			throw new CommandError("missing " + what);
 		return arg;
-	}
-
-	static int Number(string[] words)
-	{
-		int n;
-		if (words.Length < 3 || !int.TryParse(words[2], out n))
-			throw new CommandError("missing page number");
-		return n;
 	}
 
 	class CommandError : Exception

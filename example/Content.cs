@@ -46,6 +46,7 @@ public static class Content
 		redTrail.rewardGroupTag = "Trail";
 		RewardItem goldStar = Reward<RewardItem>("RewardGoldStar", "Gold star", "A star for your helmet", RewardConditionType.RateApp, 1);
 		goldStar.rewardImageText = "5*";
+		goldStar.rewardImageTextColor = Color.red;
 
 		// Levels: the tutorial, the quick-game chain, and the events' levels.
 		LevelDefinition tutorial = Level("LevelTutorial", "Tutorial", 0f, 60f);
@@ -67,7 +68,6 @@ public static class Content
 		modeQuick.achievementID = 2;
 		GameModeDefinition modeEvents = Mode("GameModeEvents", "Events", GameMode.Events);
 		Condition(modeEvents, RewardConditionType.LandingsSuccessful, 2);
-		modeEvents.eventsMenuTitle = "Events";
 		modeEvents.filterEvents = new EventDefinition[] { alps, canyon };
 		GameModeDefinition modeParty = Mode("GameModeParty", "Party", GameMode.Party);
 		Condition(modeParty, RewardConditionType.GamesPlayed, 3);
@@ -94,7 +94,6 @@ public static class Content
 		CharacterDefinition hero = Character("CharacterHero", "Hero", true);
 		Condition(hero, RewardConditionType.LandingsSuccessful, 1);
 		hero.conditions[0].perGame = true;
-		hero.rewardDescription = "Land successfully in one game";
 
 		profile.gameModeDefinitions = new List<GameModeDefinition> { modeTutorial, modeQuick, modeEvents, modeParty };
 		profile.gameModeEvents = modeEvents;
@@ -113,7 +112,7 @@ public static class Content
 		profile.partyPlayers = new PartyPlayer[4];
 		for (int i = 0; i < 4; i++)
 		{
-			profile.partyPlayers[i] = Ui.Add<PartyPlayer>(root, "PartyPlayer" + i);
+			profile.partyPlayers[i] = Ui.Add<PartyPlayer>(root, "PartyPlayerSlot" + i);
 			profile.partyPlayers[i].index = i;
 		}
 		Host.MakePrefab(root);
@@ -127,7 +126,6 @@ public static class Content
 		item.rewardText = text;
 		item.rewardDescription = description;
 		item.rewardSprite = Ui.Sprite(name);
-		item.rewardImageTextColor = Color.white;
 		item.rewardNodeColorOverride = Color.white;
 		item.conditions = new RewardCondition[0];
 		return item;
@@ -236,7 +234,6 @@ public static class Content
 	{
 		CharacterDefinition definition = Item<CharacterDefinition>(name, text, text + " character");
 		definition.hasCape = hasCape;
-		definition.rotationOffsetY = 0.9f;
 
 		GameObject root = new GameObject(name);
 		GameEngineAnimatedCharacter character = root.AddComponent<GameEngineAnimatedCharacter>();

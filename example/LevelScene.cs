@@ -21,7 +21,8 @@ public static class LevelScene
 	{
 		GameModeDefinition mode = GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition;
 		bool intermediate = System.Array.IndexOf(levelsWithIntermediatePlatform, level.name) >= 0;
-		float finalX = intermediate ? 125f : 65f;
+		// Downwind by the drift of a parachute opened some 20 above the landing platform.
+		float finalX = intermediate ? 104f : 60f + level.windSpeed * 0.9f;
 
 		AudioMixer mixer = new AudioMixer();
 		AudioMixerSnapshot snapshotDefault = mixer.AddSnapshot("Default");
@@ -37,8 +38,8 @@ public static class LevelScene
 		Block("StartPlatform", new Vector3(-30f, kStartHeight * 0.5f, 0f), new Vector3(60f, kStartHeight, 10f));
 		if (intermediate)
 		{
-			Block("IntermediateBlock", new Vector3(62f, 25f, 0f), new Vector3(44f, 50f, 10f));
-			Platform("IntermediatePlatform", new Vector3(52f, 50f, 0f), 24f, true);
+			Block("IntermediateBlock", new Vector3(55f, 25f, 0f), new Vector3(38f, 50f, 10f));
+			Platform("IntermediatePlatform", new Vector3(48f, 50f, 0f), 24f, true);
 		}
 		Block("LandingBlock", new Vector3(finalX, 5f, 0f), new Vector3(28f, 10f, 10f));
 		Platform("LandingPlatform", new Vector3(finalX, 10f, 0f), 24f, false);
@@ -49,13 +50,13 @@ public static class LevelScene
 		platformManager.prefabFlag = Host.MakePrefab(flag);
 		global.platformManager = platformManager;
 
-		Vector3 start = new Vector3(-25f, kStartHeight + 0.9f, 0f);
+		Vector3 start = new Vector3(-30f, kStartHeight + 0.9f, 0f);
 		Camera camera = Ui.Add<Camera>(null, "Main Camera");
 		camera.tag = "MainCamera";
 		camera.transform.position = start + new Vector3(0f, 2f, -25f);
 		camera.gameObject.AddComponent<CameraScript>().platformManager = platformManager;
 		PathPoint(new Vector3(finalX, 10f, 0f));
-		PathPoint(intermediate ? new Vector3(52f, 50f, 0f) : new Vector3(finalX * 0.5f, 55f, 0f));
+		PathPoint(intermediate ? new Vector3(48f, 50f, 0f) : new Vector3(finalX * 0.5f, 55f, 0f));
 		PathPoint(start);
 
 		Player(start);
@@ -388,9 +389,10 @@ public static class LevelScene
 		title.text = level.levelName;
 		title.gameObject.AddComponent<TextMeshProFadeOut>().delta = 0.005f;
 
-		Ui.Child(null, "EditorGuides").AddComponent<DestroyIfRuntime>();
-		Ui.Child(null, "SpawnMarker").AddComponent<SetDeactiveOnAwake>();
-		Ui.Child(null, "StartHint").AddComponent<SetDeactiveOnStart>();
+		GameObject markers = Ui.Child(null, "Markers");
+		Ui.Child(markers, "EditorGuides").AddComponent<DestroyIfRuntime>();
+		Ui.Child(markers, "SpawnMarker").AddComponent<SetDeactiveOnAwake>();
+		Ui.Child(markers, "StartHint").AddComponent<SetDeactiveOnStart>();
 	}
 
 	/// <summary>A trigger box with a (hidden) helper mesh and script T.</summary>

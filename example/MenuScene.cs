@@ -26,36 +26,39 @@ public static class MenuScene
 		Ui.Panel(canvas, "GlitterManager", 1280f, 720f).AddComponent<GlitterManager>().prefabGlitter = Host.MakePrefab(glitter);
 
 		MenuHeader header = Ui.Panel(canvas, "Header").AddComponent<MenuHeader>();
-		header.buttonNoAds = Ui.Button(header.gameObject, "ButtonNoAds", header.OnNoAdsClicked, "NO ADS");
-		header.buttonLeaderboards = Ui.Button(header.gameObject, "ButtonLeaderboards", header.OnGameCenterClicked, "LEADERBOARDS");
-		Ui.Button(header.gameObject, "ButtonOptions", header.OnMenuOptions, "OPTIONS");
+		GameObject h = header.gameObject;
+		header.buttonNoAds = Ui.Button(h, "ButtonNoAds", header.OnNoAdsClicked, "NO ADS");
+		header.buttonLeaderboards = Ui.Button(h, "ButtonLeaderboards", header.OnGameCenterClicked, "LEADERBOARDS");
+		Ui.Button(h, "ButtonOptions", header.OnMenuOptions, "OPTIONS");
 		header.prefabDialog = dialog;
 
 		MenuMain main = Menu<MenuMain>(canvas, "MenuMain");
+		GameObject m = main.gameObject;
 		main.prefabDialog = dialog;
 		main.background = background;
-		main.buttonPlay = Ui.Button(main.gameObject, "ButtonPlay", main.OnPlayClicked, "PLAY");
-		main.buttonMoreGames = Ui.Button(main.gameObject, "ButtonMoreGames", main.OnMoreGamesClicked, "MORE GAMES");
-		main.buttonAudio = Ui.Button(main.gameObject, "ButtonAudio", main.OnAudioClicked);
+		main.buttonPlay = Ui.Button(m, "ButtonPlay", main.OnPlayClicked, "PLAY");
+		main.buttonMoreGames = Ui.Button(m, "ButtonMoreGames", main.OnMoreGamesClicked, "MORE GAMES");
+		main.buttonAudio = Ui.Button(m, "ButtonAudio", main.OnAudioClicked);
 		main.imageSoundOn = Ui.Image(main.buttonAudio.gameObject, "ImageSoundOn");
 		main.imageSoundOff = Ui.Image(main.buttonAudio.gameObject, "ImageSoundOff");
-		Ui.Button(main.gameObject, "ButtonQuit", main.OnAskQuit, "QUIT");
-		Ui.Button(main.gameObject, "ButtonNewVersion", main.OnDownloadNewVersion, "DOWNLOAD NEW VERSION");
+		Ui.Button(m, "ButtonQuit", main.OnAskQuit, "QUIT");
+		Ui.Button(m, "ButtonNewVersion", main.OnDownloadNewVersion, "DOWNLOAD NEW VERSION");
 
 		MenuOptions options = Menu<MenuOptions>(canvas, "MenuOptions");
+		GameObject o = options.gameObject;
 		header.menuOptions = options;
 		options.prefabDialog = dialog;
 		options.colorInactiveSettingsButton = Defs.colorGray;
 		options.colorActiveSettingsButton = Defs.colorGreen;
-		options.imageQualityLow = Ui.Button(options.gameObject, "ButtonQualityLow", () => options.OnQualityChanged(0), "LOW").image;
-		options.imageQualityMedium = Ui.Button(options.gameObject, "ButtonQualityMedium", () => options.OnQualityChanged(1), "MEDIUM").image;
-		options.imageQualityHigh = Ui.Button(options.gameObject, "ButtonQualityHigh", () => options.OnQualityChanged(2), "HIGH").image;
-		options.imageSoundOn = Ui.Button(options.gameObject, "ButtonSoundOn", () => options.OnAudioChanged(false), "SOUND ON").image;
-		options.imageSoundOff = Ui.Button(options.gameObject, "ButtonSoundOff", () => options.OnAudioChanged(true), "SOUND OFF").image;
-		options.panelRestorePurchases = Ui.Panel(options.gameObject, "PanelRestorePurchases").transform;
+		options.imageQualityLow = Ui.Button(o, "ButtonQualityLow", () => options.OnQualityChanged(0), "LOW").image;
+		options.imageQualityMedium = Ui.Button(o, "ButtonQualityMedium", () => options.OnQualityChanged(1), "MEDIUM").image;
+		options.imageQualityHigh = Ui.Button(o, "ButtonQualityHigh", () => options.OnQualityChanged(2), "HIGH").image;
+		options.imageSoundOn = Ui.Button(o, "ButtonSoundOn", () => options.OnAudioChanged(false), "SOUND ON").image;
+		options.imageSoundOff = Ui.Button(o, "ButtonSoundOff", () => options.OnAudioChanged(true), "SOUND OFF").image;
+		options.panelRestorePurchases = Ui.Panel(o, "PanelRestorePurchases").transform;
 		Ui.Button(options.panelRestorePurchases.gameObject, "ButtonRestorePurchases", options.OnRestorePurchases, "RESTORE PURCHASES");
-		Ui.Button(options.gameObject, "ButtonResetProgress", options.ResetGameProgress, "RESET PROGRESS");
-		Ui.Button(options.gameObject, "ButtonBack", options.OnBackClicked, "BACK");
+		Ui.Button(o, "ButtonResetProgress", options.ResetGameProgress, "RESET PROGRESS");
+		Ui.Button(o, "ButtonBack", options.OnBackClicked, "BACK");
 
 		GameEngineMoreGamesMenu moreGames = Menu<GameEngineMoreGamesMenu>(canvas, "MenuMoreGames");
 		Ui.Button(moreGames.gameObject, "ButtonBack", moreGames.OnBackClicked, "BACK");
@@ -91,45 +94,48 @@ public static class MenuScene
 		rewardButton.labelScrollText = Ui.Text(sliding.content.gameObject, "LabelScrollText");
 		gameMode.menuButtonGameModes = new MenuButtonGameMode[] { tutorial, quickButton, eventsButton, partyButton, rewardButton };
 
+		GameObject q = quick.gameObject;
 		quick.menuGameModeSelect = gameMode;
 		quick.menuGameModePartyMode = party;
-		quick.labelHeader = Ui.Text(quick.gameObject, "LabelHeader");
-		quick.scrollViewLevels = ScrollView<GameEngineSnapScrollView>(quick.gameObject, "ScrollViewLevels");
+		quick.labelHeader = Ui.Text(q, "LabelHeader");
+		quick.scrollViewLevels = ScrollView<GameEngineSnapScrollView>(q, "ScrollViewLevels");
 		quick.panelLevelNodes = quick.scrollViewLevels.content;
 		quick.prefabPanelLevelNode = levelNode;
-		quick.buttonNext = Ui.Button(quick.gameObject, "ButtonNext", quick.OnNextClicked, "NEXT");
-		Ui.Button(quick.gameObject, "ButtonBack", quick.OnBackClicked, "BACK");
+		quick.buttonNext = Ui.Button(q, "ButtonNext", quick.OnNextClicked, "NEXT");
+		Ui.Button(q, "ButtonBack", quick.OnBackClicked, "BACK");
 
+		GameObject e = events.gameObject;
 		events.menuGameModeSelect = gameMode;
 		events.menuReward = reward;
 		events.prefabDialog = dialog;
 		events.prefabLevelNode = levelNode;
 		events.prefabEventNode = MakeEventNode();
 		events.prefabEventLockedNode = MakeLockedNode();
-		events.menuHeaderText = Ui.Text(events.gameObject, "LabelHeader");
-		events.labelEvent = Ui.Text(events.gameObject, "LabelEvent", "EVENT");
-		events.labelEventSmall = Ui.Text(events.gameObject, "LabelEventSmall");
-		events.labelLevel = Ui.Text(events.gameObject, "LabelLevel");
-		events.labelLevelSmall = Ui.Text(events.gameObject, "LabelLevelSmall");
-		events.panelWelcome = (RectTransform)Ui.Panel(events.gameObject, "PanelWelcome").transform;
-		Ui.Text(events.panelWelcome.gameObject, "LabelWelcome", "WELCOME TO THE EVENTS: FINISH EVERY LEVEL OF AN EVENT TO OPEN THE NEXT ONE");
-		events.panelEventsSelect = Ui.Panel(events.gameObject, "PanelEventsSelect").transform;
+		events.menuHeaderText = Ui.Text(e, "LabelHeader");
+		events.labelEvent = Ui.Text(e, "LabelEvent", "EVENT");
+		events.labelEventSmall = Ui.Text(e, "LabelEventSmall");
+		events.labelLevel = Ui.Text(e, "LabelLevel");
+		events.labelLevelSmall = Ui.Text(e, "LabelLevelSmall");
+		events.panelWelcome = (RectTransform)Ui.Panel(e, "PanelWelcome").transform;
+		Ui.Text(events.panelWelcome.gameObject, "LabelWelcome", "WELCOME TO THE EVENTS");
+		events.panelEventsSelect = Ui.Panel(e, "PanelEventsSelect").transform;
 		events.scrollViewEvents = ScrollView<GameEngineSnapScrollView>(events.panelEventsSelect.gameObject, "ScrollViewEvents");
-		events.panelLevelSelect = Ui.Panel(events.gameObject, "PanelLevelSelect").transform;
+		events.panelLevelSelect = Ui.Panel(e, "PanelLevelSelect").transform;
 		events.scrollViewLevels = ScrollView<GameEngineSnapScrollView>(events.panelLevelSelect.gameObject, "ScrollViewEventLevels");
-		events.buttonNext = Ui.Button(events.gameObject, "ButtonNext", events.OnNextClicked);
+		events.buttonNext = Ui.Button(e, "ButtonNext", events.OnNextClicked);
 		events.buttonLabelNext = Ui.Label(events.buttonNext);
-		Ui.Button(events.gameObject, "ButtonBack", events.OnBackClicked, "BACK");
+		Ui.Button(e, "ButtonBack", events.OnBackClicked, "BACK");
 
 		BuildParty(party, quick, gameMode, dialog, profile);
 
+		GameObject r = reward.gameObject;
 		reward.menuGameModeSelect = gameMode;
 		reward.prefabNodeRewardItem = MakeRewardNode();
-		GameEngineScrollView rewardList = ScrollView<GameEngineScrollView>(reward.gameObject, "ScrollViewRewards");
+		GameEngineScrollView rewardList = ScrollView<GameEngineScrollView>(r, "ScrollViewRewards");
 		rewardList.gameObject.AddComponent<ScrollRectController>().speed = 1f;
 		reward.scrollView = rewardList;
 		reward.scrollRect = rewardList;
-		Ui.Button(reward.gameObject, "ButtonBack", reward.OnBackClicked, "BACK");
+		Ui.Button(r, "ButtonBack", reward.OnBackClicked, "BACK");
 
 		GameObject loading = Ui.Panel(canvas, "CanvasLoading");
 		Ui.Text(loading, "LabelLoading", "LOADING");
@@ -150,7 +156,7 @@ public static class MenuScene
 		party.prefabDialog = dialog;
 		party.audioClipBackgroundMusic = Ui.Clip("MusicParty", 60f);
 		party.panelInfo = Ui.Panel(p, "PanelInfo");
-		Ui.Text(party.panelInfo, "LabelInfo", "PLAY IN TURNS: CHOOSE A LEVEL AND TWO OR MORE PLAYERS");
+		Ui.Text(party.panelInfo, "LabelInfo", "PLAY IN TURNS: CHOOSE A LEVEL AND PLAYERS");
 		party.buttonNext = Ui.Button(p, "ButtonStart", party.OnStartClicked);
 		party.buttonNextLabel = Ui.Label(party.buttonNext);
 		Ui.Button(p, "ButtonBack", party.OnBackClicked, "BACK");
@@ -267,13 +273,14 @@ public static class MenuScene
 	static PanelLevelNode MakeLevelNode()
 	{
 		PanelLevelNode node = Ui.Panel(null, "PanelLevelNode", 300f, 300f).AddComponent<PanelLevelNode>();
-		node.imageLogo = Ui.Image(node.gameObject, "ImageLogo");
-		node.labelLevelName = Ui.Text(node.gameObject, "LabelLevelName");
-		node.panelProgress = MakeProgress(node.gameObject);
-		node.panelStars = MakeStars(node.gameObject);
-		node.panelLocked = (RectTransform)Ui.Image(node.gameObject, "PanelLocked", 300f, 300f).transform;
-		node.buttonWatchVideo = Ui.Button(node.gameObject, "ButtonWatchVideo", node.OnWatchVideoClicked, "WATCH VIDEO");
-		Host.MakePrefab(node.gameObject);
+		GameObject n = node.gameObject;
+		node.imageLogo = Ui.Image(n, "ImageLogo");
+		node.labelLevelName = Ui.Text(n, "LabelLevelName");
+		node.panelProgress = MakeProgress(n);
+		node.panelStars = MakeStars(n);
+		node.panelLocked = (RectTransform)Ui.Image(n, "PanelLocked", 300f, 300f).transform;
+		node.buttonWatchVideo = Ui.Button(n, "ButtonWatchVideo", node.OnWatchVideoClicked, "WATCH VIDEO");
+		Host.MakePrefab(n);
 		return node;
 	}
 
@@ -292,8 +299,9 @@ public static class MenuScene
 	static GameObject MakeLockedNode()
 	{
 		PanelEventLockedNode node = Ui.Panel(null, "PanelEventLockedNode", 300f, 300f).AddComponent<PanelEventLockedNode>();
-		node.backgroundImage = node.gameObject.AddComponent<Image>();
-		node.buttonShowRewards = Ui.Button(node.gameObject, "ButtonShowRewards", null, "SHOW REWARDS");
+		GameObject n = node.gameObject;
+		node.backgroundImage = n.AddComponent<Image>();
+		node.buttonShowRewards = Ui.Button(n, "ButtonShowRewards", null, "SHOW REWARDS");
 		node.unlockConditionsPanel = new GameObject[2];
 		node.unlockConditionsHeader = new Text[2];
 		node.unlockConditionsText = new Text[2];
@@ -301,13 +309,13 @@ public static class MenuScene
 		node.unlockConditionsImageText = new Text[2];
 		for (int i = 0; i < 2; i++)
 		{
-			GameObject slot = node.unlockConditionsPanel[i] = Ui.Panel(node.gameObject, "Condition" + (i + 1));
+			GameObject slot = node.unlockConditionsPanel[i] = Ui.Panel(n, "Condition" + (i + 1));
 			node.unlockConditionsHeader[i] = Ui.Text(slot, "LabelHeader");
 			node.unlockConditionsText[i] = Ui.Text(slot, "LabelText");
 			node.unlockConditionsImage[i] = Ui.Image(slot, "Image");
 			node.unlockConditionsImageText[i] = Ui.Text(node.unlockConditionsImage[i].gameObject, "LabelImageText");
 		}
-		return Host.MakePrefab(node.gameObject);
+		return Host.MakePrefab(n);
 	}
 
 	static NodeRewardItem MakeRewardNode()

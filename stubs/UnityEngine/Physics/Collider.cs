@@ -27,18 +27,16 @@ namespace UnityEngine
 
 		internal abstract Vector3 LocalExtents { get; }
 
-		/// <summary>The box around the transformed corners of the local box.</summary>
+		/// <summary>The axis-aligned box around the local box turned and scaled by the transform.</summary>
 		public Bounds bounds
 		{
 			get
 			{
-				Vector3 e = LocalExtents;
-				Bounds b = new Bounds(transform.TransformPoint(center - e), Vector3.zero);
-				for (int i = 1; i < 8; i++)
-				{
-					b.Encapsulate(transform.TransformPoint(center + new Vector3((i & 1) != 0 ? e.x : -e.x, (i & 2) != 0 ? e.y : -e.y, (i & 4) != 0 ? e.z : -e.z)));
-				}
-				return b;
+				Vector3 e = Vector3.Scale(LocalExtents, transform.lossyScale);
+				Quaternion r = transform.rotation;
+				Vector3 x = r * new Vector3(e.x, 0f, 0f), y = r * new Vector3(0f, e.y, 0f), z = r * new Vector3(0f, 0f, e.z);
+				Vector3 size = new Vector3(Mathf.Abs(x.x) + Mathf.Abs(y.x) + Mathf.Abs(z.x), Mathf.Abs(x.y) + Mathf.Abs(y.y) + Mathf.Abs(z.y), Mathf.Abs(x.z) + Mathf.Abs(y.z) + Mathf.Abs(z.z));
+				return new Bounds(transform.TransformPoint(center), size * 2f);
 			}
 		}
 	}

@@ -69,20 +69,26 @@ namespace UnityEngine
 		internal static void Step(float dt)
 		{
 			List<Rigidbody> bodies = Object.FindObjectsOfType<Rigidbody>().Where(b => b.gameObject.activeInHierarchy).OrderBy(Depth).ToList();
-			List<Vector3> targets = new List<Vector3>();
+			Dictionary<Rigidbody, Vector3> moved = new Dictionary<Rigidbody, Vector3>(ReferenceEqualityComparer.Instance);
 			foreach (Rigidbody body in bodies)
 			{
 				if (!body.isKinematic && !body.sleeping)
 				{
 					Vector3 v = body.velocity + ((body.useGravity ? gravity : Vector3.zero) + body.acceleration) * dt;
 					body.velocity = v / (1f + body.drag * dt);
+					moved[body] = body.velocity * dt;
 				}
 				body.acceleration = Vector3.zero;
-				targets.Add(body.isKinematic || body.sleeping ? body.transform.position : body.transform.position + body.velocity * dt);
 			}
+			// World positions are computed before any is set, then set parents first, so a body under
+			// another keeps its own motion.
+			List<Vector3> targets = bodies.Select(b => moved.ContainsKey(b) ? b.transform.position + moved[b] : Vector3.zero).ToList();
 			for (int i = 0; i < bodies.Count; i++)
 			{
-				bodies[i].transform.position = targets[i];
+				if (moved.ContainsKey(bodies[i]))
+				{
+					bodies[i].transform.position = targets[i];
+				}
 			}
 
 			List<Collider> colliders = Object.FindObjectsOfType<Collider>().Where(Live).ToList();
@@ -122,7 +128,7 @@ namespace UnityEngine
 						}
 						else if (!body.isKinematic && (attached[o] == null || attached[o].isKinematic) && Overlaps(cb, bounds[o], kContactTolerance))
 						{
-							Collision collision = Resolve(body, cb, bounds[o]);
+							Collision collision = Resolve(body, cb, bounds[o], moved.TryGetValue(body, out Vector3 m) ? m : Vector3.zero);
 							cb = c.bounds;
 							nowContacts.Add((c, o));
 							if (!Has(contacts, c, o))
@@ -148,19 +154,29 @@ namespace UnityEngine
 			}
 		}
 
-		/// <summary>Pushes the body (collider box a) out of box b along the axis of least overlap.</summary>
-		static Collision Resolve(Rigidbody body, Bounds a, Bounds b)
+		/// <summary>
+		/// Pushes the body (collider box a, moved by moved this step) out of box b: along an axis on which
+		/// they were apart before the move if there is one, else along the axis of least penetration.
+		/// </summary>
+		static Collision Resolve(Rigidbody body, Bounds a, Bounds b, Vector3 moved)
 		{
-			int axis = 0;
-			for (int i = 1; i < 3; i++)
+			int axis = -1;
+			float depth = 0f, side = 0f;
+			bool wasApart = false;
+			for (int i = 0; i < 3; i++)
 			{
-				if (Overlap(a, b, i) < Overlap(a, b, axis))
+				float up = b.max[i] - a.min[i], down = a.max[i] - b.min[i];
+				bool cameFromAbove = up + moved[i] <= 0f, apart = cameFromAbove || down - moved[i] <= 0f;
+				float s = (apart ? cameFromAbove : up < down) ? 1f : -1f;
+				float d = s > 0f ? up : down;
+				if (axis < 0 || (apart && !wasApart) || (apart == wasApart && d < depth))
 				{
 					axis = i;
+					depth = d;
+					side = s;
+					wasApart = apart;
 				}
 			}
-			float depth = Overlap(a, b, axis);
-			float side = a.center[axis] < b.center[axis] ? -1f : 1f;
 			Vector3 delta = Vector3.zero;
 			Vector3 velocity = body.velocity;
 			if (depth > 0f)
