@@ -35,14 +35,6 @@ public class GameEngineAudio : MonoBehaviour
 		ApplyMute();
 	}
 
-	/// <summary>
-	/// Follows the stored setting every frame, so clearing the storage unmutes too.
-	/// </summary>
-	void Update()
-	{
-		ApplyMute();
-	}
-
 	void ApplyMute()
 	{
 		audioSourceBackground.mute = muteAllAudio;
@@ -51,9 +43,11 @@ public class GameEngineAudio : MonoBehaviour
 
 	/// <summary>
 	/// Restarts the background source; without a clip set by a menu it plays clipBackgroundMusic.
+	/// Each play follows the stored setting, so clearing the storage unmutes too.
 	/// </summary>
 	public void PlayBackgroundMusic()
 	{
+		ApplyMute();
 		if (audioSourceBackground.clip == null)
 		{
 			audioSourceBackground.clip = clipBackgroundMusic;
@@ -76,6 +70,7 @@ public class GameEngineAudio : MonoBehaviour
 	/// </summary>
 	public void PlayOneShot(AudioClip clip, bool ignorePause = false)
 	{
+		ApplyMute();
 		audioSourceEffects.ignoreListenerPause = ignorePause;
 		audioSourceEffects.PlayOneShot(clip);
 	}

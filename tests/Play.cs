@@ -16,6 +16,11 @@ public class Play
 
 	public Play(string saveFolder = null)
 	{
+		// A HUD left by the last test's level would stay on RewardManager's static event.
+		foreach (HUD hud in UnityEngine.Object.FindObjectsOfType<HUD>())
+		{
+			hud.UnregisterCallbacks();
+		}
 		Host.Reset();
 		UnityEngine.Random.InitState(1);
 		Application.persistentDataPath = saveFolder ?? Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));

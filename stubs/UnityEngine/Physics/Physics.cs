@@ -65,7 +65,10 @@ namespace UnityEngine
 			return Overlap(a, b, 0) > -tolerance && Overlap(a, b, 1) > -tolerance && Overlap(a, b, 2) > -tolerance;
 		}
 
-		/// <summary>Once per fixed step: moves bodies, pushes them out of solid colliders and sends the messages.</summary>
+		/// <summary>
+		/// Once per fixed step: moves bodies, pushes them out of solid colliders without a moving body of
+		/// their own (two moving bodies pass through each other) and sends the trigger and collision messages.
+		/// </summary>
 		internal static void Step(float dt)
 		{
 			List<Rigidbody> bodies = Object.FindObjectsOfType<Rigidbody>().Where(b => b.gameObject.activeInHierarchy).OrderBy(Depth).ToList();
