@@ -80,6 +80,8 @@ public static class LevelScene
 		hud.buttonConfigureCharacter = Ui.Button(canvas, "ButtonConfigureCharacter", hud.OnConfigureCharacterClicked, "CHARACTER");
 		hud.buttonConfigureJump = Ui.Button(canvas, "ButtonConfigureJump", hud.OnConfigureJumpClicked, "JUMP");
 		hud.buttonConfigureParachute = Ui.Button(canvas, "ButtonConfigureParachute", hud.OnConfigureParachuteClicked, "PARACHUTE");
+		Ui.Button(canvas, "ButtonRetry", hud.OnRestartClicked, "RESTART");
+		Ui.Button(canvas, "ButtonQuality", hud.OnQualityClicked, "QUALITY");
 
 		ConfigurationPanel configuration = Ui.CanvasGroup(canvas, "PanelConfiguration").gameObject.AddComponent<ConfigurationPanel>();
 		configuration.panelJump = Ui.Panel(configuration.gameObject, "PanelJump").GetComponent<RectTransform>();
