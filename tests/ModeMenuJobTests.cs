@@ -133,6 +133,22 @@ public class ModeMenuJobTests
 	}
 
 	[Fact]
+	public void PartyRoundWhereAllTieShowsOnlyWinners()
+	{
+		Play play = Reached("GamesPlayed", 3);
+		play.Run("click ButtonPlay", "click ButtonParty", "click ButtonStart", "click ButtonConfigure", "click ButtonNext");
+		play.Run("click Player1/ButtonState", "click Player2/ButtonState", "click ButtonSimulate", "click ButtonSimulate");
+		Play.Profile.partyPlayers[0].accuracyRound = 50;
+		Play.Profile.partyPlayers[1].accuracyRound = 50;
+		Object.FindObjectOfType<MenuGameModePartyMode>().UpdatePlayers();
+		foreach (string row in new string[] { "Player1", "Player2" })
+		{
+			Assert.Contains(": active", play.Show(row + "/ImageWinnerRound"));
+			Assert.Contains("inactive", play.Show(row + "/ImageLoserRound"));
+		}
+	}
+
+	[Fact]
 	public void RewardsListLockedFirstUnlocksAndActivatesOnePerGroup()
 	{
 		Play play = Reached("TutorialFinished", 1);
