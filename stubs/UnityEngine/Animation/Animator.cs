@@ -58,18 +58,6 @@ namespace UnityEngine
 			parameters[StringToHash(name)] = 1f;
 		}
 
-		public float GetFloat(string name)
-		{
-			float value;
-			parameters.TryGetValue(StringToHash(name), out value);
-			return value;
-		}
-
-		public int GetInteger(string name)
-		{
-			return (int)GetFloat(name);
-		}
-
 		/// <summary>Enters the named state on the next update; an unknown name does nothing, as Unity only warns.</summary>
 		public void Play(string stateName)
 		{
