@@ -190,14 +190,13 @@ public class MenuSummary : Menu
 			LevelDefinition levelDefinition = GameEngineSingleton<PlayerProfile>.Instance.GetNextLevel(GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition,
 																										GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition,
 																										GameEngineSingleton<PlayerProfile>.Instance.selectedLevelDefinition);
-			// A quick game stores it where the quick-game list restores its selection from.
-			if (levelDefinition != null && GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition == null)
+			if (levelDefinition != null)
 			{
-				GameEngineSingleton<GameEngineStorage>.Instance.plist.setString("QuickGame_Level", levelDefinition.name);
-			}
-			else if (levelDefinition != null)
-			{
-				GameEngineSingleton<PlayerProfile>.Instance.SetLastPlayedLevel(levelDefinition, 
+				// A quick game stores it where the quick-game list restores its selection from.
+				if (GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition == null)
+					GameEngineSingleton<GameEngineStorage>.Instance.plist.setString("QuickGame_Level", levelDefinition.name);
+				else
+					GameEngineSingleton<PlayerProfile>.Instance.SetLastPlayedLevel(levelDefinition, 
                                                                                GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition, GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition);
 
 			}
