@@ -194,10 +194,14 @@ public class MenuSummary : Menu
 			{
 				// A quick game stores it where the quick-game list restores its selection from.
 				if (GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition == null)
+				{
 					GameEngineSingleton<GameEngineStorage>.Instance.plist.setString("QuickGame_Level", levelDefinition.name);
+				}
 				else
+				{
 					GameEngineSingleton<PlayerProfile>.Instance.SetLastPlayedLevel(levelDefinition, 
                                                                                GameEngineSingleton<PlayerProfile>.Instance.selectedEventDefinition, GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition);
+				}
 
 			}
 

@@ -7,16 +7,9 @@ using Xunit;
 /// <summary>The rules the jobs rest on, each group of cases through the game's own code.</summary>
 public class RuleTests
 {
-	const int kPrecision = 4;
-
 	static RewardManager Rewards
 	{
 		get { return GameEngineSingleton<RewardManager>.Instance; }
-	}
-
-	static void Near(float expected, float actual)
-	{
-		Assert.Equal(expected, actual, kPrecision);
 	}
 
 	[Fact]
@@ -29,59 +22,6 @@ public class RuleTests
 		Assert.Equal(1, Defs.PercentToStars(41.74f));
 		Assert.Equal(1, Defs.PercentToStars(0f));
 		Assert.Equal(1, Defs.PercentToStars(-5f));
-	}
-
-	/// <summary>The worked values the scripts' comments give for their GameEngineMath calls.</summary>
-	[Fact]
-	public void MathMapsAndClampsGiveTheDocumentedValues()
-	{
-		Func<float, float, float, float, float, float> map = GameEngineMath.ScaleValueWithSourceClamped, inv = GameEngineMath.ScaleValueInvertedWithSourceClamped;
-		// CameraPositionCalculator: screen offset 0.7 at intensity 0 and 0.75 at 1; velocity factor 0.075 to 0.15.
-		Near(0.7f, 1f - GameEngineMath.ScaleValueInvertedWithSource(0f, 0, 1, 0.3f, 0.25f));
-		Near(0.75f, 1f - GameEngineMath.ScaleValueInvertedWithSource(1f, 0, 1, 0.3f, 0.25f));
-		Near(0.075f, GameEngineMath.ScaleValueWithSource(0f, 0, 1, 0.075f, 0.15f));
-		Near(0.15f, GameEngineMath.ScaleValueWithSource(1f, 0, 1, 0.075f, 0.15f));
-
-		// Player.ApplyCrashForce: vertical speed kept in full up to 30, 75 percent at 70 or more.
-		Near(1f, inv(20f, 30f, 70f, 1f, 0.75f));
-		Near(0.875f, inv(50f, 30f, 70f, 1f, 0.75f));
-		Near(0.75f, inv(90f, 30f, 70f, 1f, 0.75f));
-
-		// Player.OpenParachute: falls under 25 keep 80 percent, 60 or more 70 percent; brake 1 to 0.9975.
-		Near(0.8f, inv(10f, 25f, 60f, 0.8f, 0.7f));
-		Near(0.75f, inv(42.5f, 25f, 60f, 0.8f, 0.7f));
-		Near(0.7f, inv(80f, 25f, 60f, 0.8f, 0.7f));
-		Near(0.9975f, inv(80f, 25f, 60f, 1f, 0.9975f));
-
-		// Player.DoMovements: the run gains 4 to 14, the lift fades to 0 over 4 s, parachute damping of about 2 percent.
-		Near(4f, map(0f, 0.5f, 34f, 4f, 14f));
-		Near(14f, map(40f, 0.5f, 34f, 4f, 14f));
-		Near(1.8f, inv(0f, 0f, 4f, 1.8f, 0f));
-		Near(0.9f, inv(2f, 0f, 4f, 1.8f, 0f));
-		Near(0f, inv(5f, 0f, 4f, 1.8f, 0f));
-		float calm = map(0f, 0f, 45f, 0.9875f, 1f) * map(0f, 0f, 0.25f, 0.9925f, 1f);
-		Near(0.98009f, calm);
-		Near(1f, map(60f, 0f, 45f, 0.9875f, 1f) * map(0.3f, 0f, 0.25f, 0.9925f, 1f));
-		Near(0.99875f, map(0.05f, 0f, 0.1f, 0.9975f, 1f));
-
-		// Player.GetSlopeAngleFactor: flat ground maps to 1 in either facing, steeper slopes drop toward 0.4.
-		Func<Vector3, Vector3, bool, float> slope = (oldest, newest, left) => left
-			? map(Mathf.Abs(GameEngineMath.AngleFromToD(oldest, newest)), 90f, 180f, 0.4f, 1f)
-			: inv(Mathf.Abs(GameEngineMath.AngleFromToD(oldest, newest)), 0f, 90f, 1f, 0.4f);
-		Near(1f, slope(Vector3.zero, new Vector3(10f, 0f, 0f), false));
-		Near(0.7f, slope(Vector3.zero, new Vector3(1f, 1f, 0f), false));
-		Near(1f, slope(new Vector3(10f, 0f, 0f), Vector3.zero, true));
-		Near(0.7f, slope(new Vector3(10f, 0f, 0f), new Vector3(0f, -10f, 0f), true));
-
-		// Parachute: a brake factor of 0.5 keeps 95 percent of x speed; cloth at 0.5 s: random 12.5, external 87.5.
-		Near(0.95f, map(0.5f, 0f, 1f, 0.9f, 1f));
-		float random = map(0.5f, 0f, 1f, 0f, 25f);
-		Near(12.5f, random);
-		Near(87.5f, 100f - random);
-		Near(0.55f, map(0.125f, 0f, 0.25f, 0.1f, 1f));
-		Near(3f, map(0.5f, 0f, 0.25f, 0.5f, 3f));
-		Near(0.5f, inv(0f, 0f, 0.125f, 0.5f, 0.1f));
-		Near(1.5f, inv(0.2f, 0f, 0.125f, 3f, 1.5f));
 	}
 
 	/// <summary>

@@ -6,10 +6,6 @@ public class GameEngineGameCenter : MonoBehaviour
 {
 	public int leaderboardsShown;
 	public List<int> submittedScores = new List<int>();
-	/// <summary>
-	/// The leaderboard of each entry in submittedScores.
-	/// </summary>
-	public List<int> submittedLeaderboards = new List<int>();
 	public List<int> unlockedAchievements = new List<int>();
 
 	public void ShowLeaderboards()
@@ -21,7 +17,6 @@ public class GameEngineGameCenter : MonoBehaviour
 	public void SubmitScore(int score, int leaderboard)
 	{
 		submittedScores.Add(score);
-		submittedLeaderboards.Add(leaderboard);
 		Debug.Log("Score " + score + " submitted to leaderboard " + leaderboard);
 	}
 

@@ -1,4 +1,4 @@
-// Stand-in for Unity's coroutine types: YieldInstruction, Coroutine, WaitForSeconds and AsyncOperation.
+// Stand-in for Unity's coroutine types: YieldInstruction, Coroutine and AsyncOperation.
 using System.Collections;
 
 namespace UnityEngine
@@ -13,18 +13,7 @@ namespace UnityEngine
 		internal IEnumerator routine;
 		internal object wait;
 		internal int frame;
-		internal float resumeTime;
 		internal bool done;
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			this.seconds = seconds;
-		}
 	}
 
 	/// <summary>A scene load: it waits at progress 0.9 until allowSceneActivation, then switches at the end of the frame.</summary>

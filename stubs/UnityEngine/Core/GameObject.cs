@@ -6,7 +6,6 @@ namespace UnityEngine
 {
 	public enum SendMessageOptions
 	{
-		RequireReceiver,
 		DontRequireReceiver
 	}
 
@@ -140,22 +139,17 @@ namespace UnityEngine
 		}
 
 		/// <summary>Calls the method of that name (any access level, with or without the argument) on every MonoBehaviour here.</summary>
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.DontRequireReceiver)
 		{
-			bool received = false;
 			if (activeInHierarchy)
 			{
 				foreach (Component c in components.ToArray())
 				{
 					if (c is MonoBehaviour behaviour && !c.destroyed)
 					{
-						received |= World.Send(behaviour, methodName, value, true);
+						World.Send(behaviour, methodName, value, true);
 					}
 				}
-			}
-			if (!received && options == SendMessageOptions.RequireReceiver)
-			{
-				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 			}
 		}
 

@@ -5,8 +5,7 @@ namespace UnityEngine
 	{
 		public enum Axis
 		{
-			Horizontal,
-			Vertical
+			Horizontal
 		}
 
 		public Vector2 sizeDelta { get; set; }
@@ -25,7 +24,7 @@ namespace UnityEngine
 
 		public void SetSizeWithCurrentAnchors(Axis axis, float size)
 		{
-			sizeDelta = axis == Axis.Horizontal ? new Vector2(size, sizeDelta.y) : new Vector2(sizeDelta.x, size);
+			sizeDelta = new Vector2(size, sizeDelta.y);
 		}
 	}
 }

@@ -187,18 +187,10 @@ namespace UnityEngine
 			}
 			c.wait = c.routine.Current;
 			c.frame = Time.frameCount;
-			if (c.wait is WaitForSeconds seconds)
-			{
-				c.resumeTime = Time.time + seconds.seconds;
-			}
 		}
 
 		static bool Ready(Coroutine c)
 		{
-			if (c.wait is WaitForSeconds)
-			{
-				return Time.time >= c.resumeTime;
-			}
 			if (c.wait is AsyncOperation operation)
 			{
 				return operation.isDone;

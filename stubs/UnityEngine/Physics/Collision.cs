@@ -6,9 +6,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 impulse;
 		public ContactPoint[] contacts;
-
-		public GameObject gameObject { get { return collider.gameObject; } }
-		public Transform transform { get { return collider.transform; } }
 	}
 
 	public struct ContactPoint

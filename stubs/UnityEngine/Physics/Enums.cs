@@ -15,7 +15,6 @@ namespace UnityEngine
 
 	public enum QueryTriggerInteraction
 	{
-		UseGlobal = 0,
 		Ignore = 1
 	}
 }
