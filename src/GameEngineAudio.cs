@@ -43,7 +43,7 @@ public class GameEngineAudio : MonoBehaviour
 
 	/// <summary>
 	/// Restarts the background source; without a clip set by a menu it plays clipBackgroundMusic.
-	/// Each play follows the stored setting, so clearing the storage unmutes too.
+	/// Each play follows the stored setting.
 	/// </summary>
 	public void PlayBackgroundMusic()
 	{

@@ -15,7 +15,7 @@ public class GameEngineStorage : MonoBehaviour
 	}
 
 	const string kFileName = "storage.plist";
-	const string kKeyFirstInstallType = "AppFirstInstallType";
+	public const string kKeyFirstInstallType = "AppFirstInstallType";
 
 	public GameEnginePropertyList plist;
 

@@ -132,19 +132,27 @@ public class MenuOptions : Menu
         dialog.labelText.text = string.Empty;
         dialog.onRightButton = OnResetGameProgressConfirm;
         dialog.initialSelectedGameObject = dialog.panelButtonRight;
+        dialog.onCloseIsLeft = true;
         menuManager.PushMenu(dialog);
     }
 
     /// <summary>
-    /// Clears the stored progress, then reloads the reward items' state from the emptied storage.
+    /// Clears the stored progress, keeping the sound and quality settings and the first-install record,
+    /// then reloads the reward items' state from the emptied storage.
     /// </summary>
     public void OnResetGameProgressConfirm()
     {
+        bool muteAllAudio = GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio;
+        int qualityLevel = (int)GameEngineSingleton<GameEngineQuality>.Instance.GetQualityLevelEnum();
         GameEngineSingleton<GameEngineStorage>.Instance.plist = new GameEnginePropertyList();
+        GameEngineSingleton<GameEngineStorage>.Instance.plist.setString(GameEngineStorage.kKeyFirstInstallType, GameEngineSingleton<GameEngineStorage>.Instance.appFirstInstallType.ToString());
+        GameEngineSingleton<GameEngineAudio>.Instance.muteAllAudio = muteAllAudio;
+        GameEngineSingleton<GameEngineQuality>.Instance.SetQualityLevel(qualityLevel);
         foreach (RewardItem rewardItem in GameEngineSingleton<RewardManager>.Instance.rewardItems)
         {
             rewardItem.UpdateFromStorage();
         }
         GameEngineSingleton<GameEngineStorage>.Instance.Save();
+        UpdateOptions();
     }
 }

@@ -102,14 +102,34 @@ public class MenuJobTests
 		Assert.Contains("color 0.67", play.Show("ButtonQualityLow"));
 		Assert.DoesNotContain("color 0.67", play.Show("ButtonQualityHigh"));
 
+		play.Run("click ButtonSoundOff");
 		Play.Storage.setInt("GamesPlayed", 3);
+		Play.Profile.GetGameModeWithName("GameModeQuickGame").unlocked = true;
 		play.Run("click ButtonResetProgress");
 		Assert.Contains("menu Dialog", play.Run("menu"));
-		play.Run("click ButtonLeft");
+		play.Run("click ButtonClose");
+		Assert.Contains("menu MenuOptions", play.Run("menu"));
 		Assert.Equal(3, Play.Storage.getInt("GamesPlayed"));
 		play.Run("click ButtonResetProgress", "click ButtonRight");
 		Assert.Equal(0, Play.Storage.getInt("GamesPlayed"));
-		new Play(Application.persistentDataPath);
+		Assert.False(Play.Profile.GetGameModeWithName("GameModeQuickGame").unlocked);
+		// The settings and the install record stay, and options shows them at once, again and after a restart.
+		Assert.Equal("FREE", Play.Storage.getString("AppFirstInstallType"));
+		System.Action settingsKept = () =>
+		{
+			Assert.Contains("color 0.67", play.Show("ButtonQualityLow"));
+			Assert.Contains("color 0.67", play.Show("ButtonSoundOff"));
+			Assert.DoesNotContain("color 0.67", play.Show("ButtonSoundOn"));
+			Assert.Equal(0, QualitySettings.GetQualityLevel());
+			Assert.True(Audio.audioSourceBackground.mute);
+		};
+		settingsKept();
+		play.Run("click ButtonBack", "click ButtonOptions");
+		settingsKept();
+		play = new Play(Application.persistentDataPath);
+		play.Run("click ButtonOptions");
+		settingsKept();
 		Assert.Equal(0, Play.Storage.getInt("GamesPlayed"));
+		Assert.False(Play.Profile.GetGameModeWithName("GameModeQuickGame").unlocked);
 	}
 }
