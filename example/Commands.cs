@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 /// <summary>The typed commands: each runs the input it names, lets frames pass and returns what it saw.</summary>
@@ -24,11 +25,11 @@ public class Commands
 		{
 			return "error: " + e.Message;
 		}
-		catch (System.Reflection.TargetInvocationException e)
+		catch (Exception e)
 		{
 			// As Unity logs an exception in a click handler and plays on.
-			Host.log(e.InnerException.ToString());
-			result = "exception: " + e.InnerException.Message;
+			Host.log(e.ToString());
+			result = "exception: " + e.Message;
 		}
 		string after = State();
 		return after != before ? result + "\n" + after : result;
@@ -40,8 +41,15 @@ public class Commands
 		switch (words[0])
 		{
 			case "tap":
+				// A shown menu covers the screen and takes the tap.
+				EventSystem events = EventSystem.current;
+				foreach (GameEngineMenuManager manager in UnityEngine.Object.FindObjectsOfType<GameEngineMenuManager>())
+				{
+					events.pointerOverUI |= manager.CurrentMenu != null;
+				}
 				Host.Tap(new Vector2(Screen.width / 2f, Screen.height / 2f));
 				Frames(1);
+				events.pointerOverUI = false;
 				return "tapped";
 			case "press":
 				Host.PressButton(Need(arg, "button"));

@@ -243,6 +243,8 @@ public class LevelJobTests
 		play.Run("tap");
 		Assert.Contains("menu MenuPause", play.Run("click ButtonPause"));
 		Assert.Equal(0f, Time.timeScale);
+		play.Run("tap", "wait 1");
+		Assert.Equal(PlayerState.Idle, Jumper.state);
 		Assert.Contains("menu none", play.Run("click ButtonResume"));
 		Assert.Equal(1f, Time.timeScale);
 		play.Run("tap", "wait 1", "click ButtonPause", "click ButtonRestart");
