@@ -67,14 +67,17 @@ public List<CameraPathPoint> cameraPathPoints = new List<CameraPathPoint>();
 
 	public void ComputeGroundBounds(){
 		GameObject[] groundGOs = GameObject.FindGameObjectsWithTag("Ground");
-		// Starts from a zero box at the origin, so the bounds always include the origin even with
-		// no ground.
+		// A zero box at the origin until the first ground mesh replaces it.
 		groundBounds = new Bounds(Vector3.zero, Vector3.zero);
 		for (int i = 0; i < groundGOs.Length; i++) {
 			MeshRenderer mRenderer = groundGOs[i].GetComponent<MeshRenderer>();
 			if(mRenderer != null){
 				Bounds b = mRenderer.bounds;	
-				groundBounds.Encapsulate(b);
+				if (groundBounds.size.magnitude == 0f) {
+					groundBounds = b;
+				} else {
+					groundBounds.Encapsulate(b);
+				}
 			}
 		}
 

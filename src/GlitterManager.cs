@@ -93,8 +93,7 @@ public class GlitterManager : MonoBehaviour {
 
 	
 	/// <summary>
-	/// Also runs when Unity resets the component in the editor; it needs InitGlitters to have
-	/// filled the pool first.
+	/// Also runs when Unity resets the component in the editor, before the pool is filled.
 	/// </summary>
 	void Reset() {
 		this.DeactivateAllGlitter ();
@@ -103,7 +102,7 @@ public class GlitterManager : MonoBehaviour {
 	}
 	
 	void DeactivateAllGlitter(){
-		for (int i = 0; i < MAX_CNT_GLITTER; i++) {
+		for (int i = 0; i < glitters.Count; i++) {
 			GameObject g = (GameObject)glitters[i];
 			g.SetActive(false);
 		}

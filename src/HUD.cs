@@ -65,9 +65,7 @@ public class HUD : MonoBehaviour
 
         GameEngineSingleton<RewardManager>.Instance.StartNewGame();
 
-        // selectedGameModeDefinition is read here before the null check below, so it has to be set
-        // before the scene loads.
-        if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode != GameMode.Tutorial)
+        if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition != null && GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode != GameMode.Tutorial)
         {
             GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.GamesPlayed, null);
         }

@@ -68,6 +68,11 @@ public class MenuButtonGameMode : MonoBehaviour
 				EnableItem();
 			}
 		}
+		else
+		{
+			// A subclass may still disable it after this on its own conditions.
+			EnableItem();
+		}
 	}
 
 	public void DisableItem()

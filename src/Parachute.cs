@@ -229,7 +229,7 @@ public class Parachute : MonoBehaviour
 					// Note that we use the inverted scale function to reverse the values of our parachute opening function.
 					float newScale = GameEngineMath.ScaleValueInvertedWithSourceClamped(timeSinceParachuteStateChange, 
 																						0.0f, parachuteCloseTime, 
-																						kParachateClosePosY, kParachuteOpenStartScale);
+																						1.0f, kParachuteOpenStartScale);
 					transform.localScale = new Vector3(newScale, newScale, newScale);
 					float posY = GameEngineMath.ScaleValueInvertedWithSourceClamped(timeSinceParachuteStateChange, 
 																					0.0f, parachuteCloseTime, 
@@ -276,7 +276,7 @@ public class Parachute : MonoBehaviour
 
 					// The wind term is floored at minParachuteWindForce, so calm wind still moves
 					// the cloth.
-					Vector3 newRandomAccel = new Vector3(Mathf.Max(windForce.x * 0.3f * windFactor, minParachuteWindForce), rndAccelZ);
+					Vector3 newRandomAccel = new Vector3(Mathf.Max(windForce.x * 0.3f * windFactor, minParachuteWindForce), 0.0f, rndAccelZ);
 					parachuteCloth.randomAcceleration = newRandomAccel;
 
 					//Gradually decrease some external acceleration vectors on the Z axis to focus the "flappying effect" and make it stabilize with the new wind comming.

@@ -217,7 +217,7 @@ public class Player : MonoBehaviour
 		ApplyJumpDefinition();
 		ApplyParachuteDefinition();
 		blopShadow = Global.global.blopShadow;
-		if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode == GameMode.Tutorial)
+		if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition != null && GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode == GameMode.Tutorial)
 		{
 			Global.global.hud.ShowConfigurationControls(false);
 			inputLocked = true;

@@ -20,8 +20,9 @@ public class RewardCondition {
                 break;
             }
 
-            // The key is the enum member's name, so renaming a member resets that counter to 0.
-            return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(rewardConditionType.ToString(), 0);
+            // The key is the enum member's name plus optionalKey, as RewardManager counts it, so
+            // renaming a member resets that counter to 0.
+            return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(rewardConditionType.ToString() + (optionalKey == null ? string.Empty : optionalKey), 0);
         }
     }
 }

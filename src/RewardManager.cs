@@ -346,10 +346,10 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 		
 		foreach(RewardCondition rewardCondition in rewardItem.conditions)
 		{
-			// Each pass overwrites the value, so the result reflects the last condition only.
+			// Conditions are alternatives, so the one closest to being met counts.
 			// Example: 100 / 4 * 1 = 25. A valueRequired of 0 divides by zero and gives infinity
 			// or NaN.
-			eachValue = 100f / rewardCondition.valueRequired * rewardCondition.valueCurrent;
+			eachValue = Mathf.Max(eachValue, 100f / rewardCondition.valueRequired * rewardCondition.valueCurrent);
 		}
 		
 		return eachValue;

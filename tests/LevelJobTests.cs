@@ -96,6 +96,14 @@ public class LevelJobTests
 		Assert.Contains("inactive", play.Show("WindNegative"));
 		Assert.Contains("\"30.00\", active", play.Show("LabelTime"));
 		Assert.Equal(PlayerState.Idle, Jumper.state);
+
+		// A level loaded with no game mode selected still sets its HUD up.
+		play = new Play();
+		Play.Profile.selectedLevelDefinition = Play.Profile.GetLevelDefinitionByName("LevelHarbour");
+		Application.LoadLevel("LevelHarbour");
+		play.Run("wait 0.5", "tap", "tap");
+		Assert.Equal(PlayerState.WalkBack, Jumper.state);
+		Assert.Equal(0, Play.Storage.getInt("GamesPlayed"));
 	}
 
 	[Fact]

@@ -42,14 +42,17 @@ public class ModeMenuJobTests
 		Assert.Contains(", inactive", play.Show("ButtonParty"));
 		Assert.Contains("alpha 0.3 not interactable", play.Show("ButtonEvents"));
 		Assert.Contains("alpha 0.3 not interactable", play.Show("ButtonQuickGame"));
+		Assert.Contains("alpha 0.3 not interactable", play.Show("ButtonRewards"));
 		Assert.Contains("menu MenuMain", play.Run("click ButtonBack"));
 
+		Play.Storage.setInt("TutorialFinished", 1);
 		Play.Storage.setInt("GamesPlayed", 3);
 		GameEngineSingleton<RewardManager>.Instance.CheckForEarnedReward();
 		play.Run("click ButtonPlay", "click ButtonParty");
 		Assert.Contains("playing MusicParty", play.Show("GameEngineAudio"));
 		play.Run("click ButtonBack");
 		Assert.Contains("\"PARTY\", active, alpha 1", play.Show("ButtonParty"));
+		Assert.Contains(", alpha 1", play.Show("ButtonRewards"));
 	}
 
 	[Fact]
