@@ -26,7 +26,7 @@ public class AdvertBanner : MonoBehaviour {
 	void Start() {
 		offsetY = 0;
 		// This is the shared material, so the offset change shows on every renderer that uses it.
-		material = GetComponent<MeshRenderer>().sharedMaterials[materialIndex] as Material;
+		material = GetComponent<MeshRenderer>().sharedMaterials[materialIndex];
 		
 		scrollDown = true;
 		

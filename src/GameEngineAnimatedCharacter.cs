@@ -20,7 +20,7 @@ public class GameEngineAnimatedCharacter : MonoBehaviour
 	public GameEngineAnimatedCharacter InstantiateCharacter(Transform parent, GameEngineAnimatedCharacter overrideCharacter, Vector3 position, Quaternion rotation, Animator animator)
 	{
 		GameEngineAnimatedCharacter source = overrideCharacter != null ? overrideCharacter : this;
-		GameObject character = (GameObject)Instantiate(source.gameObject, position, rotation);
+		GameObject character = Instantiate(source.gameObject, position, rotation);
 		character.transform.SetParent(parent, true);
 		GameEngineAnimatedCharacter animatedCharacter = character.GetComponent<GameEngineAnimatedCharacter>();
 		animatedCharacter.animator = animator;

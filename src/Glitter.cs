@@ -81,7 +81,7 @@ public class Glitter : MonoBehaviour {
 
 		transform.position = new Vector3(posX, actY);
 
-		Image img = GetComponent<Image> () as Image;
+		Image img = GetComponent<Image> ();
 		// The integer overload of Random.Range excludes the upper bound, so this gives 0, 1 or 2.
 		int colorIndex = Random.Range (0, 3);
 		

@@ -85,7 +85,7 @@ public class GlitterManager : MonoBehaviour {
 
 	void InitGlitters() {
 		for (int i = 0; i < MAX_CNT_GLITTER; i++) {
-			GameObject obj = (GameObject)Instantiate(prefabGlitter);
+			GameObject obj = Instantiate(prefabGlitter);
 			glitters.Add(obj);
 			obj.transform.SetParent(this.gameObject.transform);
 		}

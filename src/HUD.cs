@@ -154,7 +154,7 @@ public class HUD : MonoBehaviour
             this.cinematicOpeningPlaying = false;
             this.ShowConfigurationControls(true);
 
-            TutorialText[] tutorialTexts = (TutorialText[])FindObjectsOfType(typeof(TutorialText));
+            TutorialText[] tutorialTexts = FindObjectsOfType<TutorialText>();
             foreach (TutorialText text in tutorialTexts) { 
                 text.OnCinematicOpenDone();
             }

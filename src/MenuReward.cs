@@ -78,7 +78,7 @@ public class MenuReward : Menu
 
 		foreach (RewardItem reward in rewards)
 		{			
-			NodeRewardItem nodeRewardItem = ((GameObject)Instantiate(prefabNodeRewardItem.gameObject, Vector3.zero, Quaternion.identity)).GetComponent<NodeRewardItem>();
+			NodeRewardItem nodeRewardItem = Instantiate(prefabNodeRewardItem.gameObject, Vector3.zero, Quaternion.identity).GetComponent<NodeRewardItem>();
 			nodeRewardItem.rewardMenu = this;
 			nodeRewardItem.transform.SetParent(scrollRect.content, false);				
 			nodeRewardItem.SetRewardItem(reward);

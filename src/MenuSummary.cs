@@ -377,10 +377,10 @@ public class MenuSummary : Menu
 	{
 		if (GameEngine.buildConfiguration.leaderboardsSupported)
 		{
-			float overallAccuracy = GameEngineSingleton<PlayerProfile>.Instance.GetOverallAccuracy();
+			int overallAccuracy = GameEngineSingleton<PlayerProfile>.Instance.GetOverallAccuracy();
 			// Overall profile accuracy is submitted, not this jump's accuracy, and it is truncated
 			// to an int.
-			GameEngineSingleton<GameEngineGameCenter>.Instance.SubmitScore((int)overallAccuracy, 0);
+			GameEngineSingleton<GameEngineGameCenter>.Instance.SubmitScore(overallAccuracy, 0);
 		}
 	}
 }

@@ -28,7 +28,7 @@ public class PlatformIndicatorPanel : MonoBehaviour {
 		platformManager = FindObjectOfType<PlatformManager>();
 		canvasReferenceSolution = hud.GetComponent<CanvasScaler>().referenceResolution;
 		showingIndicator = nextPlatformArrow.enabled;
-		screenRect = new Rect (0f, 0f, (float)Screen.width, (float)Screen.height);
+		screenRect = new Rect (0f, 0f, Screen.width, Screen.height);
 	}
 	
 	public void LateUpdate () {

@@ -281,7 +281,7 @@ public class Player : MonoBehaviour
 		{
 			if (cape == null)
 			{
-				cape = (GameObject)Instantiate(capePrefab, capeAnchor.transform, false);
+				cape = Instantiate(capePrefab, capeAnchor.transform, false);
 			}
 		}
 		else if (cape != null)
@@ -306,8 +306,8 @@ public class Player : MonoBehaviour
 		{
 			Destroy(trailRight.gameObject);
 		}
-		trailLeft = ((GameObject)Instantiate(prefabTrail, Vector3.zero, Quaternion.identity)).GetComponent<TrailRenderer>();
-		trailRight = ((GameObject)Instantiate(prefabTrail, Vector3.zero, Quaternion.identity)).GetComponent<TrailRenderer>();
+		trailLeft = Instantiate(prefabTrail, Vector3.zero, Quaternion.identity).GetComponent<TrailRenderer>();
+		trailRight = Instantiate(prefabTrail, Vector3.zero, Quaternion.identity).GetComponent<TrailRenderer>();
 		trailLeft.transform.SetParent(animatedCharacter.bodyHead.transform, false);
 		trailRight.transform.SetParent(animatedCharacter.bodyPelvis.transform, false);
 	}
@@ -783,7 +783,7 @@ public class Player : MonoBehaviour
 		{
 			Destroy(parachute.gameObject);
 		}
-		GameObject gameObject = (GameObject)Instantiate(parachuteDefinition.parachutePrefab, transform);
+		GameObject gameObject = Instantiate(parachuteDefinition.parachutePrefab, transform);
 		parachute = gameObject.GetComponent<Parachute>();
 		gameObject.SetActive(false);
 	}
