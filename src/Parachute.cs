@@ -134,7 +134,7 @@ public class Parachute : MonoBehaviour
 			// The factor shrinks by 0.125 per second of physics time. It slows vertical speed
 			// multiplicatively until that speed rises above -3, after which vertical speed is
 			// pinned at -3.
-			parachuteBrakeFactor -= Time.fixedDeltaTime * kParachuteCloseTimeInitial;
+			parachuteBrakeFactor -= Time.fixedDeltaTime * 0.125f;
 
 			// Horizontal damping maps the brake factor from 0–1 onto 0.9–1.0. A factor of 0.5
 			// keeps 95% of x speed each step.

@@ -19,7 +19,7 @@ public class Player : MonoBehaviour
 	private const int kCountWinAnimations = 4;
 	private const int kCountFrustrationAnimations = 3;
 	private const int kCountIdleAnimations = 3;
-	private const float kJumpStartForceY = 175f;
+	private const float kHorribleCrashSpeedKmh = 175f;
 	private const float kLandingAccuracyTolerance = 0.5f;
 	private const float kDefaultFlipCenter = 0.9f;
     private const float kFlagRayCastOffsetY = 3f;
@@ -492,7 +492,7 @@ public class Player : MonoBehaviour
 	{
         if (hasJumped && !hasCollided && body != null && allowUpdateTrails)
 		{
-            float trailSize = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(body.velocity.y), 0f, 10f, kFlagRayCastOffsetZ3, 0.65f);
+            float trailSize = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(body.velocity.y), 0f, 10f, 0.1f, 0.65f);
             trailLeft.startWidth = trailSize;
             trailRight.startWidth = trailSize;
 		}
@@ -992,7 +992,7 @@ public class Player : MonoBehaviour
 				// percent of the previous value for smoothing.
 				float num = Mathf.Abs((!hasCollided) ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
 				float num2 = GameEngineMath.ScaleValueWithSourceClamped(num, 0f, 65f, 0.8f, 2.75f);
-				float pitch2 = pitch * 0.8f + num2 * kFlagRayCastOffsetZ2;
+				float pitch2 = pitch * 0.8f + num2 * 0.2f;
 				float volume = GameEngineMath.ScaleValueWithSourceClamped(num, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
 				audioAir.volume = volume;
 				audioAir.pitch = pitch2;
@@ -1176,9 +1176,9 @@ public class Player : MonoBehaviour
 						// In the first 0.1 s after opening, and only while the descent is faster
 						// than the allowed landing speed, x is braked further by
 						// parachuteBrakeFactor.
-						if (timeSinceParachuteOpened < kFlagRayCastOffsetZ3 && body.velocity.y < kMaxAllowedLandingSpeed)
+						if (timeSinceParachuteOpened < 0.1f && body.velocity.y < kMaxAllowedLandingSpeed)
 						{
-							float num12 = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, kFlagRayCastOffsetZ3, parachuteBrakeFactor, 1f);
+							float num12 = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, 0.1f, parachuteBrakeFactor, 1f);
 							if (num12 < 1f)
 							{
 								Vector3 vector3 = body.velocity;
@@ -1390,9 +1390,9 @@ public class Player : MonoBehaviour
 		{
 			GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.Crashes, null);
 			float num = speedBeforeCollision.magnitude;
-			// The speed is converted to km/h and compared with 175, the value of kJumpStartForceY,
-			// to count a horrible crash.
-			if (num * Defs.speedToKmhRatio >= kJumpStartForceY)
+			// The speed is converted to km/h; from kHorribleCrashSpeedKmh on, the crash counts as
+			// a horrible crash.
+			if (num * Defs.speedToKmhRatio >= kHorribleCrashSpeedKmh)
 			{
 				GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.HorribleCrashes, null);
 			}
@@ -1436,7 +1436,7 @@ public class Player : MonoBehaviour
 				float worldPositionX = lastPlatform.GetWorldPositionX();
 				float horizontalExtent = lastPlatform.GetHorizontalExtent();
 				float num = Mathf.Abs(worldPositionX - transform.position.x);
-				if (num <= 0.5f)
+				if (num <= kLandingAccuracyTolerance)
 				{
 					landingAccuracy = 100f;
 				}
@@ -1444,7 +1444,7 @@ public class Player : MonoBehaviour
 				{
 					// Within 0.5 of the platform centre counts as 100 percent accuracy. Beyond
 					// that, accuracy falls toward the half-width and is floored at 1.
-					landingAccuracy = GameEngineMath.ScaleValueInvertedWithSourceClamped(num, 0.5f, horizontalExtent * 0.5f, 100f, kFlagRayCastOffsetZ3);
+					landingAccuracy = GameEngineMath.ScaleValueInvertedWithSourceClamped(num, kLandingAccuracyTolerance, horizontalExtent * 0.5f, 100f, 0.1f);
 					if (landingAccuracy < 1f)
 					{
 						landingAccuracy = 1f;
@@ -1710,7 +1710,7 @@ public class Player : MonoBehaviour
 		float magnitude = collision.impulse.magnitude;
 		if (hasCollided)
 		{
-			if (timeSinceCollisionSound > kFlagRayCastOffsetZ3 && magnitude > 25f)
+			if (timeSinceCollisionSound > 0.1f && magnitude > 25f)
 			{
 				bool flag = magnitude > 2500f;
 				if (flag)
@@ -1720,7 +1720,7 @@ public class Player : MonoBehaviour
 				}
 				else
 				{
-					float volume = GameEngineMath.ScaleValueWithSourceClamped(magnitude, 25f, 250f, kFlagRayCastOffsetZ3, 1f);
+					float volume = GameEngineMath.ScaleValueWithSourceClamped(magnitude, 25f, 250f, 0.1f, 1f);
 					PlayImpact(false, volume);
 					Puff(false);
 				}
