@@ -322,18 +322,18 @@ public class Player : MonoBehaviour
 		GameEngineAnimatedCharacter component = animatedCharacter.GetComponent<GameEngineAnimatedCharacter>();
         foreach (Rigidbody rigidbody in component.ragdollBodyParts)
 		{
-			Vector3 vector = speedBeforeCollision;
+			Vector3 crashVelocity = speedBeforeCollision;
 			// Vertical crash speed is kept in full up to 30 and reduced to 75 percent at 70 or
 			// more. A random factor of 0.95 to 1.75 is applied to normal crashes only.
-			float volume = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(speedBeforeCollision.y), 30f, 70f, 1f, 0.75f);
-			vector.y *= volume;
+			float verticalFactor = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(speedBeforeCollision.y), 30f, 70f, 1f, 0.75f);
+			crashVelocity.y *= verticalFactor;
 			if (hasOverstepped || didSuicide)
 			{
-				rigidbody.velocity = Vector3.Scale(vector, factor);
+				rigidbody.velocity = Vector3.Scale(crashVelocity, factor);
 			}
 			else
 			{
-				rigidbody.velocity = Vector3.Scale(vector * Random.Range(0.95f, 1.75f), factor);
+				rigidbody.velocity = Vector3.Scale(crashVelocity * Random.Range(0.95f, 1.75f), factor);
 			}
 			helperVector.x = 0f;
 			helperVector.y = 0f;
@@ -438,10 +438,10 @@ public class Player : MonoBehaviour
 		if (body.velocity.y < maxVelocityY)
 		{
 			// Scales the whole velocity so its vertical part equals maxVelocityY, e.g. -60 against
-			// a cap of -45 gives num 1.333 and a new y of -45. The x part shrinks by the same
+			// a cap of -45 gives overspeedRatio 1.333 and a new y of -45. The x part shrinks by the same
 			// ratio.
-			float num = body.velocity.y / maxVelocityY;
-			body.velocity /= num;
+			float overspeedRatio = body.velocity.y / maxVelocityY;
+			body.velocity /= overspeedRatio;
 			// The cap grows more negative by 2.85 per second while it is exceeded, so the speed
 			// limit loosens over a long fall.
 			maxVelocityY -= Time.deltaTime * 2.85f;
@@ -467,7 +467,7 @@ public class Player : MonoBehaviour
 		animator.SetTrigger("Frustration");
 	}
 
-	private void DestroyParachute()
+	private void DeactivateParachute()
 	{
 		parachute.gameObject.SetActive(false);
 	}
@@ -505,7 +505,7 @@ public class Player : MonoBehaviour
 			parachute.UpdateCloth(windForce);
 			if (parachute.finishedClosing)
 			{
-				DestroyParachute();
+				DeactivateParachute();
 			}
 		}
 	}
@@ -535,26 +535,26 @@ public class Player : MonoBehaviour
 		{
 			if (destinationLookRotation == lookDirectionLeft)
 			{
-				float num = -kTurnSpeed * Time.deltaTime;
+				float step = -kTurnSpeed * Time.deltaTime;
 				// Clamps the step so the turn stops exactly on the target and does not overshoot.
-				float num2 = destinationLookRotation - lookRotation;
-				if (num < num2)
+				float remaining = destinationLookRotation - lookRotation;
+				if (step < remaining)
 				{
-					num = num2;
+					step = remaining;
 				}
-				transform.Rotate(Vector3.up, num);
-				lookRotation += num;
+				transform.Rotate(Vector3.up, step);
+				lookRotation += step;
 			}
 			else if (destinationLookRotation == lookDirectionRight)
 			{
-				float num3 = kTurnSpeed * Time.deltaTime;
-				float num4 = destinationLookRotation - lookRotation;
-				if (num3 > num4)
+				float step = kTurnSpeed * Time.deltaTime;
+				float remaining = destinationLookRotation - lookRotation;
+				if (step > remaining)
 				{
-					num3 = num4;
+					step = remaining;
 				}
-				transform.Rotate(Vector3.up, num3);
-				lookRotation += num3;
+				transform.Rotate(Vector3.up, step);
+				lookRotation += step;
 			}
 		}
 	}
@@ -616,10 +616,10 @@ public class Player : MonoBehaviour
 			rotationCurveTime += Time.deltaTime;
 			if (rotationCurveEndTime > rotationCurveTime && !endedCurveApply)
 			{
-				float num = jumpDefinition.rotationCurve.Evaluate(rotationCurveTime);
-				rotationCurveEndRotation = num;
+				float curveRotation = jumpDefinition.rotationCurve.Evaluate(rotationCurveTime);
+				rotationCurveEndRotation = curveRotation;
 				rotationCurveEndSpeedY = body.velocity.y;
-				helperVector.x = num;
+				helperVector.x = curveRotation;
 				helperVector.y = lookRotation;
 				helperVector.z = 0f;
 				transform.rotation = Quaternion.Euler(helperVector);
@@ -783,29 +783,29 @@ public class Player : MonoBehaviour
 		{
 			Destroy(parachute.gameObject);
 		}
-		GameObject gameObject = Instantiate(parachuteDefinition.parachutePrefab, transform);
-		parachute = gameObject.GetComponent<Parachute>();
-		gameObject.SetActive(false);
+		GameObject parachuteObject = Instantiate(parachuteDefinition.parachutePrefab, transform);
+		parachute = parachuteObject.GetComponent<Parachute>();
+		parachuteObject.SetActive(false);
 	}
 
 	private void OpenParachute()
 	{
 		// The parachute object is deactivated first and reactivated below, so it reopens from its
 		// reset state.
-		DestroyParachute();
+		DeactivateParachute();
 		timeSinceParachuteOpened = 0f;
 		state = PlayerState.Parachute;
 		transform.rotation = Quaternion.Euler(0f, lookRotation, 0f);
 		audioFootstep.PlayOneShot(clipParachute);
 		audioAir.Stop();
-		Vector3 vector = body.velocity;
-		vector.x *= 0.8f;
+		Vector3 velocity = body.velocity;
+		velocity.x *= 0.8f;
 		// Falls slower than 25 keep 80 percent of the vertical speed. Falls of 60 or more keep 70
 		// percent. A faster fall also gets a slightly stronger brake factor.
-		float num = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(vector.y), 25f, 60f, 0.8f, 0.7f);
-		parachuteBrakeFactor = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(vector.y), 25f, 60f, 1f, 0.9975f);
-		vector.y *= num;
-		body.velocity = vector;
+		float verticalFactor = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(velocity.y), 25f, 60f, 0.8f, 0.7f);
+		parachuteBrakeFactor = GameEngineMath.ScaleValueInvertedWithSourceClamped(Mathf.Abs(velocity.y), 25f, 60f, 1f, 0.9975f);
+		velocity.y *= verticalFactor;
+		body.velocity = velocity;
 		body.drag = 1f;
 		body.angularVelocity = Vector3.zero;
 		parachute.gameObject.SetActive(true);
@@ -881,9 +881,9 @@ public class Player : MonoBehaviour
 			result = (Mathf.Abs(lastWalkPositionX - transform.position.x) < kMaxStepHeight);
 			if (result)
 			{
-				Vector3 vector = body.velocity;
-				vector.y = 2f;
-				body.velocity = vector;
+				Vector3 velocity = body.velocity;
+				velocity.y = 2f;
+				body.velocity = velocity;
 			}
 			else
 			{
@@ -950,35 +950,35 @@ public class Player : MonoBehaviour
         // The ray starts 3 above the character and reaches just past its feet. It is retried at
         // smaller z offsets, and if nothing is hit the flag falls back to the bottom of the active
         // collider.
-        float num = kFlagRayCastOffsetY - animatedCharacter.transform.localPosition.y + 0.5f;
+        float rayLength = kFlagRayCastOffsetY - animatedCharacter.transform.localPosition.y + 0.5f;
         helperVector.x = 0f;
         helperVector.y = kFlagRayCastOffsetY;
         helperVector.z = kFlagRayCastOffsetZ1;
         RaycastHit hitInfo;
-        Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, num, flagRaycastMask, QueryTriggerInteraction.Ignore);
+        Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, rayLength, flagRaycastMask, QueryTriggerInteraction.Ignore);
         if (hitInfo.transform == null)
         {
             helperVector.z = kFlagRayCastOffsetZ2;
-            Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, num, flagRaycastMask, QueryTriggerInteraction.Ignore);
+            Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, rayLength, flagRaycastMask, QueryTriggerInteraction.Ignore);
         }
 		if (hitInfo.transform == null)
         {
             helperVector.z = kFlagRayCastOffsetZ3;
-            Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, num, flagRaycastMask, QueryTriggerInteraction.Ignore);
+            Physics.Raycast(transform.position + helperVector, Vector3.down, out hitInfo, rayLength, flagRaycastMask, QueryTriggerInteraction.Ignore);
         }
-        Vector3 vector = Vector3.zero;
+        Vector3 flagPosition = Vector3.zero;
         if (hitInfo.transform == null)
         {
             Collider collider = (collisionColliderExtracted.enabled ? collisionColliderExtracted : collisionColliderContracted);
-            vector = collider.bounds.center;
-            vector.y -= collider.bounds.extents.y;
-            vector.z -= kFlagRayCastOffsetZ3;
+            flagPosition = collider.bounds.center;
+            flagPosition.y -= collider.bounds.extents.y;
+            flagPosition.z -= kFlagRayCastOffsetZ3;
         }
         else
         {
-            vector = hitInfo.point;
+            flagPosition = hitInfo.point;
 		}
-        platformManager.SetLastFlagPositionForPlatform(lastPlatform, vector);
+        platformManager.SetLastFlagPositionForPlatform(lastPlatform, flagPosition);
 	}
 
 	private void UpdateAudioAir()
@@ -990,12 +990,12 @@ public class Player : MonoBehaviour
 				float pitch = audioAir.pitch;
 				// After a crash, the pelvis velocity drives the wind sound. Pitch blends 80
 				// percent of the previous value for smoothing.
-				float num = Mathf.Abs((!hasCollided) ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
-				float num2 = GameEngineMath.ScaleValueWithSourceClamped(num, 0f, 65f, 0.8f, 2.75f);
-				float pitch2 = pitch * 0.8f + num2 * 0.2f;
-				float volume = GameEngineMath.ScaleValueWithSourceClamped(num, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
+				float verticalSpeed = Mathf.Abs((!hasCollided) ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
+				float targetPitch = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 65f, 0.8f, 2.75f);
+				float newPitch = pitch * 0.8f + targetPitch * 0.2f;
+				float volume = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
 				audioAir.volume = volume;
-				audioAir.pitch = pitch2;
+				audioAir.pitch = newPitch;
 			}
 		}
 	}
@@ -1007,29 +1007,29 @@ public class Player : MonoBehaviour
 		{
 			// Index of the newest sample in the ring buffer. Once the buffer is full, the oldest
 			// sample sits in the next slot; before that it is at index 0.
-			int num = (lastPositionsRecorded - 1) % kLastPositionCount;
-			Vector3 b = lastRunPositions[num];
-			int num2 = 0;
+			int newestIndex = (lastPositionsRecorded - 1) % kLastPositionCount;
+			Vector3 newestPosition = lastRunPositions[newestIndex];
+			int oldestIndex = 0;
 			if (lastPositionsRecorded >= kLastPositionCount)
 			{
-				num2 = num + 1;
-				if (num2 >= kLastPositionCount)
+				oldestIndex = newestIndex + 1;
+				if (oldestIndex >= kLastPositionCount)
 				{
-					num2 -= kLastPositionCount;
+					oldestIndex -= kLastPositionCount;
 				}
 			}
-			Vector3 vector = lastRunPositions[num2];
+			Vector3 oldestPosition = lastRunPositions[oldestIndex];
 			// The angle between the oldest and the newest recorded run position gives the slope.
 			// The facing direction decides which end of the 0 to 180 range counts as flat ground,
 			// which maps to 1. Steeper slopes drop toward 0.4.
-			float num3 = Mathf.Abs(GameEngineMath.AngleFromToD(vector, b));
+			float slopeAngle = Mathf.Abs(GameEngineMath.AngleFromToD(oldestPosition, newestPosition));
 			if (IsFacingLeft())
 			{
-				result = GameEngineMath.ScaleValueWithSourceClamped(num3, 90f, 180f, 0.4f, 1f);
+				result = GameEngineMath.ScaleValueWithSourceClamped(slopeAngle, 90f, 180f, 0.4f, 1f);
 			}
 			else
 			{
-				result = GameEngineMath.ScaleValueInvertedWithSourceClamped(num3, 0f, 90f, 1f, 0.4f);
+				result = GameEngineMath.ScaleValueInvertedWithSourceClamped(slopeAngle, 0f, 90f, 1f, 0.4f);
 			}
 		}
 		return result;
@@ -1046,24 +1046,24 @@ public class Player : MonoBehaviour
 			// Other modes use -1, which leaves the FixedUpdate countdown switched off.
 			timeBeforeColliderExtract = ((jumpDefinition.contraction == default(JumpContraction)) ? 1 : -1);
 			animator.CrossFade(jumpDefinition.animationStateJump.name, jumpDefinition.animationStateJumpTransitionTime);
-			Rigidbody component = GetComponent<Rigidbody>();
+			Rigidbody rigidbody = GetComponent<Rigidbody>();
 
 			// At runSpeed 0 the vertical jump speed is 0.3 times jumpSpeedY. At 34 or more it is
 			// 1.15 times. Values in between are interpolated.
-			float num = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), 0f, kMaxRunSpeed, 0.3f, 1.15f);
+			float jumpSpeedYFactor = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), 0f, kMaxRunSpeed, 0.3f, 1.15f);
 			flightUpForceAtJumpOff = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), 0f, kMaxRunSpeed, 1.5f, 1.8f);
 			float slopeAngleFactor = GetSlopeAngleFactor();
-			float num2 = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), 0f, kMaxRunSpeed, 0.925f, 0.95175f);
+			float horizontalFactor = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), 0f, kMaxRunSpeed, 0.925f, 0.95175f);
 			// The horizontal take-off speed keeps the sign of runSpeed and is damped by the slope
 			// factor and a speed-dependent factor of 0.925 to 0.95175.
-			helperVector.x = runSpeed * slopeAngleFactor * num2;
-			helperVector.y = jumpDefinition.jumpSpeedY * num;
+			helperVector.x = runSpeed * slopeAngleFactor * horizontalFactor;
+			helperVector.y = jumpDefinition.jumpSpeedY * jumpSpeedYFactor;
 			helperVector.z = 0f;
 			jumpOffSpeed = helperVector.magnitude;
 			jumpOffHeight = transform.position.y;
-			component.velocity = helperVector;
-			component.useGravity = true;
-			component.constraints = RigidbodyConstraints.None;
+			rigidbody.velocity = helperVector;
+			rigidbody.useGravity = true;
+			rigidbody.constraints = RigidbodyConstraints.None;
 			audioFootstep.volume = 1f;
 			audioFootstep.pitch = 1f;
 			timeSinceJumpOff = 0f;
@@ -1096,22 +1096,22 @@ public class Player : MonoBehaviour
 	{
 		if (!hasCollided)
 		{
-			bool flag = false;
+			bool movesOnGround = false;
 			switch (state)
 			{
 				case PlayerState.WalkBack:
 					{
-						float num = 0.075f * Time.deltaTime;
+						float walkSpeedIncrease = 0.075f * Time.deltaTime;
 						if (runSpeed < 0f && runSpeed > -walkSpeedMax)
 						{
-							runSpeed -= num;
+							runSpeed -= walkSpeedIncrease;
 						}
 						else if (runSpeed > 0f && runSpeed < walkSpeedMax)
 						{
-							runSpeed += num;
+							runSpeed += walkSpeedIncrease;
 						}
 						animator.speed = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), walkSpeed, walkSpeedMax, animatorSpeedWalkStart, animatorSpeedWalkMax);
-						flag = true;
+						movesOnGround = true;
 						break;
 					}
 				case PlayerState.Run:
@@ -1121,7 +1121,7 @@ public class Player : MonoBehaviour
 						// previous frame is included.
 						runSpeedIncrease += GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(runSpeed), runStartSpeed, kMaxRunSpeed, 4f, 14f);
 						runSpeedIncrease *= Time.deltaTime;
-						flag = true;
+						movesOnGround = true;
 						if (runSpeed < 0f)
 						{
 							runSpeed -= runSpeedIncrease;
@@ -1138,13 +1138,13 @@ public class Player : MonoBehaviour
 								runSpeed = kMaxRunSpeed;
 							}
 						}
-						float num2 = Mathf.Abs(runSpeed);
-						animator.SetFloat(blendHash, num2);
+						float absRunSpeed = Mathf.Abs(runSpeed);
+						animator.SetFloat(blendHash, absRunSpeed);
 						if (!hasOverstepped)
 						{
-							float pitch = GameEngineMath.ScaleValueWithSourceClamped(num2, 1f, kMaxRunSpeed, 0.975f, 1.45f);
+							float pitch = GameEngineMath.ScaleValueWithSourceClamped(absRunSpeed, 1f, kMaxRunSpeed, 0.975f, 1.45f);
 							audioFootstep.pitch = pitch;
-							animator.speed = GameEngineMath.ScaleValueWithSourceClamped(num2, 1f, kMaxRunSpeed, runAnimationStartSpeed, 1.55f);
+							animator.speed = GameEngineMath.ScaleValueWithSourceClamped(absRunSpeed, 1f, kMaxRunSpeed, runAnimationStartSpeed, 1.55f);
 						}
 						break;
 					}
@@ -1152,9 +1152,9 @@ public class Player : MonoBehaviour
 					{
 						// The upward lift starts at flightUpForceAtJumpOff and fades linearly to 0
 						// over the first 4 seconds after jump-off.
-						float num3 = GameEngineMath.ScaleValueInvertedWithSourceClamped(timeSinceJumpOff, 0f, 4f, flightUpForceAtJumpOff, 0f);
+						float lift = GameEngineMath.ScaleValueInvertedWithSourceClamped(timeSinceJumpOff, 0f, 4f, flightUpForceAtJumpOff, 0f);
 						helperVector.x = 0f;
-						helperVector.y = num3;
+						helperVector.y = lift;
 						helperVector.z = 0f;
 						body.AddForce(helperVector, ForceMode.Acceleration);
 						break;
@@ -1164,44 +1164,44 @@ public class Player : MonoBehaviour
 						// Horizontal damping while under the parachute. Calm wind and the first
 						// 0.25 s after opening scale x velocity down by up to about 2 percent per
 						// step. Once both factors reach 1, nothing is damped.
-						float num4 = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(windForce.x), 0f, 45f, 0.9875f, 1f);
-						float num5 = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, 0.25f, 0.9925f, 1f);
-						float num6 = num4 * num5;
-						if (num6 < 1f)
+						float windDamping = GameEngineMath.ScaleValueWithSourceClamped(Mathf.Abs(windForce.x), 0f, 45f, 0.9875f, 1f);
+						float openingDamping = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, 0.25f, 0.9925f, 1f);
+						float damping = windDamping * openingDamping;
+						if (damping < 1f)
 						{
-							Vector3 vector = body.velocity;
-							vector.x *= num6;
-							body.velocity = vector;
+							Vector3 velocity = body.velocity;
+							velocity.x *= damping;
+							body.velocity = velocity;
 						}
 						// In the first 0.1 s after opening, and only while the descent is faster
 						// than the allowed landing speed, x is braked further by
 						// parachuteBrakeFactor.
 						if (timeSinceParachuteOpened < 0.1f && body.velocity.y < kMaxAllowedLandingSpeed)
 						{
-							float num12 = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, 0.1f, parachuteBrakeFactor, 1f);
-							if (num12 < 1f)
+							float brakeFactor = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteOpened, 0f, 0.1f, parachuteBrakeFactor, 1f);
+							if (brakeFactor < 1f)
 							{
-								Vector3 vector3 = body.velocity;
-								vector3.x *= num12;
-								body.velocity = vector3;
+								Vector3 velocity = body.velocity;
+								velocity.x *= brakeFactor;
+								body.velocity = velocity;
 							}
 						}
 						break;
 					}
 			}
-			if (flag)
+			if (movesOnGround)
 			{
-				Vector3 vector2 = transform.position;
+				Vector3 position = transform.position;
 				// Walking and running move the transform directly and zero the body's x velocity,
 				// so physics only handles the vertical motion. Z is pinned to where the walk
 				// began.
-				vector2.x += runSpeed * Time.deltaTime;
-				vector2.z = initialPositionZ;
-				transform.position = vector2;
-				Vector3 vector4 = body.velocity;
-				vector4.x = 0f;
-				body.velocity = vector4;
-				RecordRunPosition(vector2);
+				position.x += runSpeed * Time.deltaTime;
+				position.z = initialPositionZ;
+				transform.position = position;
+				Vector3 velocity = body.velocity;
+				velocity.x = 0f;
+				body.velocity = velocity;
+				RecordRunPosition(position);
                 CheckStuck();
 			}
 		}
@@ -1218,8 +1218,8 @@ public class Player : MonoBehaviour
 			{
 				// After a crash, the height is taken from the hips, because the root no longer
 				// follows the body.
-				float num = (!hasCollided) ? transform.position.y : trHips.position.y;
-				if (num < -0.25f)
+				float height = (!hasCollided) ? transform.position.y : trHips.position.y;
+				if (height < -0.25f)
 				{
 					CommitSuicide();
 				}
@@ -1268,12 +1268,12 @@ public class Player : MonoBehaviour
 	{
 		if (!hasCollided)
 		{
-			GameEngineAnimatedCharacter component = animatedCharacter.GetComponent<GameEngineAnimatedCharacter>();
+			GameEngineAnimatedCharacter ragdollCharacter = animatedCharacter.GetComponent<GameEngineAnimatedCharacter>();
 			Destroy(collisionColliderExtracted);
 			Destroy(collisionColliderContracted);
 			Destroy(body);
 			Destroy(overstepCollider);
-			component.EnableRagdoll();
+			ragdollCharacter.EnableRagdoll();
 			ApplyCrashForce(velocityFactor);
 			Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
             foreach (Collider collider in componentsInChildren)
@@ -1289,13 +1289,13 @@ public class Player : MonoBehaviour
 			if (characterDefinition.hasCape)
 			{
 				cape.transform.SetParent(animatedCharacter.bodyHead.gameObject.transform);
-				Cloth component2 = cape.GetComponent<Cloth>();
+				Cloth capeCloth = cape.GetComponent<Cloth>();
 				ClothSphereColliderPair item = new ClothSphereColliderPair(animatedCharacter.bodyHead.GetComponent<SphereCollider>());
 				ClothSphereColliderPair[] sphereColliders = new ClothSphereColliderPair[]
 				{
 					item
 				};
-				component2.sphereColliders = sphereColliders;
+				capeCloth.sphereColliders = sphereColliders;
 			}
 		}
 	}
@@ -1323,9 +1323,9 @@ public class Player : MonoBehaviour
 
 	private void PlayLanding()
 	{
-		int num = Random.Range(0, clipsLanding.Length);
+		int clipIndex = Random.Range(0, clipsLanding.Length);
 		audioFootstep.pitch = 1f;
-		audioFootstep.PlayOneShot(clipsLanding[num]);
+		audioFootstep.PlayOneShot(clipsLanding[clipIndex]);
 	}
 
 	private void PlayImpact(bool major, float volume = 1f)
@@ -1349,11 +1349,11 @@ public class Player : MonoBehaviour
 	{
 		if (state == PlayerState.Parachute)
 		{
-			GameObject gameObject = new GameObject("ParachuteHolder");
-			gameObject.transform.position = transform.position;
-			parachute.transform.SetParent(gameObject.transform, true);
+			GameObject holder = new GameObject("ParachuteHolder");
+			holder.transform.position = transform.position;
+			parachute.transform.SetParent(holder.transform, true);
 			// The detached canopy drifts upward 50 units over 20 s while it closes.
-			iTween.MoveBy(gameObject, iTween.Hash(new object[]
+			iTween.MoveBy(holder, iTween.Hash(new object[]
 			{
 				"amount",
 				new Vector3(0f, 50f, 0f),
@@ -1389,10 +1389,10 @@ public class Player : MonoBehaviour
 		if (GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition != null && GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.gameMode != GameMode.Tutorial)
 		{
 			GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.Crashes, null);
-			float num = speedBeforeCollision.magnitude;
+			float crashSpeed = speedBeforeCollision.magnitude;
 			// The speed is converted to km/h; from kHorribleCrashSpeedKmh on, the crash counts as
 			// a horrible crash.
-			if (num * Defs.speedToKmhRatio >= kHorribleCrashSpeedKmh)
+			if (crashSpeed * Defs.speedToKmhRatio >= kHorribleCrashSpeedKmh)
 			{
 				GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.HorribleCrashes, null);
 			}
@@ -1435,8 +1435,8 @@ public class Player : MonoBehaviour
 			{
 				float worldPositionX = lastPlatform.GetWorldPositionX();
 				float horizontalExtent = lastPlatform.GetHorizontalExtent();
-				float num = Mathf.Abs(worldPositionX - transform.position.x);
-				if (num <= kLandingAccuracyTolerance)
+				float distanceFromCenter = Mathf.Abs(worldPositionX - transform.position.x);
+				if (distanceFromCenter <= kLandingAccuracyTolerance)
 				{
 					landingAccuracy = 100f;
 				}
@@ -1444,7 +1444,7 @@ public class Player : MonoBehaviour
 				{
 					// Within 0.5 of the platform centre counts as 100 percent accuracy. Beyond
 					// that, accuracy falls toward the half-width and is floored at 1.
-					landingAccuracy = GameEngineMath.ScaleValueInvertedWithSourceClamped(num, kLandingAccuracyTolerance, horizontalExtent * 0.5f, 100f, 0.1f);
+					landingAccuracy = GameEngineMath.ScaleValueInvertedWithSourceClamped(distanceFromCenter, kLandingAccuracyTolerance, horizontalExtent * 0.5f, 100f, 0.1f);
 					if (landingAccuracy < 1f)
 					{
 						landingAccuracy = 1f;
@@ -1464,9 +1464,9 @@ public class Player : MonoBehaviour
 	{
 		if (!hasCollided)
 		{
-			Vector3 vector = body.velocity;
-			vector.x = 0f;
-			body.velocity = vector;
+			Vector3 velocity = body.velocity;
+			velocity.x = 0f;
+			body.velocity = velocity;
 			body.drag = 0f;
 		}
 	}
@@ -1487,7 +1487,7 @@ public class Player : MonoBehaviour
 
 	private void SuccessFinalPlatform(LandingPlatform platform)
 	{
-		int num = Defs.PercentToStars(landingAccuracy);
+		int stars = Defs.PercentToStars(landingAccuracy);
 		audioFootstep.PlayOneShot(clipSuccess);
 		finalLandingResult = LandingResult.Success;
 		flyingHeight = jumpOffHeight - transform.position.y;
@@ -1506,7 +1506,7 @@ public class Player : MonoBehaviour
 				GameEngineSingleton<RewardManager>.Instance.AccountForReward(RewardConditionType.LandingsSuccessful, null);
 				// The star tiers add up: gold also counts silver and bronze, and silver also
 				// counts bronze.
-				switch (num)
+				switch (stars)
 				{
 					case 3:
 						if (landingAccuracy == 100f)
@@ -1576,10 +1576,10 @@ public class Player : MonoBehaviour
 	{
 		if (!hasOverstepped && collider.CompareTag("LandingPlatform"))
 		{
-			LandingPlatform component = collider.gameObject.GetComponent<LandingPlatform>();
-			if (!component.isTouched)
+			LandingPlatform platform = collider.gameObject.GetComponent<LandingPlatform>();
+			if (!platform.isTouched)
 			{
-				lastPlatform = component;
+				lastPlatform = platform;
 			}
 		}
 	}
@@ -1617,8 +1617,8 @@ public class Player : MonoBehaviour
 			{
                 // Leaving a ground collider only counts as stepping off the edge when no ground
                 // remains under the overstep box.
-                bool flag = Physics.CheckBox(overstepCollider.bounds.center, overstepCollider.bounds.size * 0.5f, Quaternion.identity, flagRaycastMask, QueryTriggerInteraction.Ignore);
-                if (!flag)
+                bool groundBelow = Physics.CheckBox(overstepCollider.bounds.center, overstepCollider.bounds.size * 0.5f, Quaternion.identity, flagRaycastMask, QueryTriggerInteraction.Ignore);
+                if (!groundBelow)
 				{
 					DoOverstep();
 				}
@@ -1643,8 +1643,8 @@ public class Player : MonoBehaviour
 			return true;
 		}
 		int i = 0;
-		int num = collision.contacts.Length;
-		while (i < num)
+		int contactCount = collision.contacts.Length;
+		while (i < contactCount)
 		{
 			ContactPoint contactPoint = collision.contacts[i];
 			// A contact that is not at least 0.4 below the pivot means the body was hit higher up,
@@ -1663,13 +1663,13 @@ public class Player : MonoBehaviour
 		if (!hasCollided)
 		{
 			timeSinceLastCollision = 0f;
-			bool flag = false;
+			bool isCrash = false;
 			switch (state)
 			{
 				case PlayerState.Parachute:
 					if (IsCollisionWithObstacle(collision))
 					{
-						flag = true;
+						isCrash = true;
 					}
 					else
 					{
@@ -1679,26 +1679,26 @@ public class Player : MonoBehaviour
 				case PlayerState.WalkBack:
 				case PlayerState.Run:
 					{
-						float num = 0.05f;
+						float margin = 0.05f;
 						// A box raised by a step height plus a margin looks for geometry at body
 						// level. Only hits up there count as a crash, so small steps do not.
 						Vector3 center = collisionColliderExtracted.bounds.center;
-						center.y += kMaxStepHeight + num;
+						center.y += kMaxStepHeight + margin;
 						Vector3 extents = collisionColliderExtracted.bounds.extents;
 						extents.y -= 0.175f;
 						extents.x += 0.05f;
-						flag = Physics.CheckBox(center, extents, Quaternion.identity, flagRaycastMask, QueryTriggerInteraction.Ignore);
+						isCrash = Physics.CheckBox(center, extents, Quaternion.identity, flagRaycastMask, QueryTriggerInteraction.Ignore);
 						break;
 					}
 				case PlayerState.Idle:
 				case PlayerState.Landed:
 					break;
 				default:
-					flag = true;
+					isCrash = true;
 					break;
 
 			}
-			if (flag)
+			if (isCrash)
 			{
 				Collide(collision);
 			}
