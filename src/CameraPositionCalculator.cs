@@ -23,7 +23,7 @@ public class CameraPositionCalculator {
 	/// Each frame the offset keeps 99% of its value, so it decays by about 45% per second at 60
 	/// fps.
 	/// </summary>
-	private const float kSettleIntertia = 0.99f;
+	private const float kSettleInertia = 0.99f;
 
 
 	public CameraPositionCalculator(){
@@ -61,7 +61,7 @@ public class CameraPositionCalculator {
 
 		Vector3 camPos;
 		if (player.state == PlayerState.WalkBack || player.state == PlayerState.Run || player.state == PlayerState.Walk){
-			offsetY = offsetY * kSettleIntertia;
+			offsetY = offsetY * kSettleInertia;
 			camPos = player.transform.position;
 		}
 		else {
@@ -84,7 +84,7 @@ public class CameraPositionCalculator {
 				}
 			}
 			else {
-				offsetY = offsetY * kSettleIntertia;
+				offsetY = offsetY * kSettleInertia;
 				camPos = player.trHips.position;
 			}
 		}

@@ -72,11 +72,11 @@ public List<CameraPathPoint> cameraPathPoints = new List<CameraPathPoint>();
 		for (int i = 0; i < groundGOs.Length; i++) {
 			MeshRenderer mRenderer = groundGOs[i].GetComponent<MeshRenderer>();
 			if(mRenderer != null){
-				Bounds b = mRenderer.bounds;	
+				Bounds meshBounds = mRenderer.bounds;	
 				if (groundBounds.size.magnitude == 0f) {
-					groundBounds = b;
+					groundBounds = meshBounds;
 				} else {
-					groundBounds.Encapsulate(b);
+					groundBounds.Encapsulate(meshBounds);
 				}
 			}
 		}

@@ -42,17 +42,17 @@ public class GlitterManager : MonoBehaviour {
 				// Each try spawns with a 10 percent chance from glitterChance; STD_GLITTER_CHANCE
 				// is never read.
 				if (chance < this.glitterChance) {
-					GameObject obj = this.GetInactiveGlitter();
-					if (obj != null) {
-						obj.SetActive(true);
-						Glitter glitter = obj.GetComponent<Glitter>();
+					GameObject glitterObject = this.GetInactiveGlitter();
+					if (glitterObject != null) {
+						glitterObject.SetActive(true);
+						Glitter glitter = glitterObject.GetComponent<Glitter>();
 						RectTransform rectTransform = base.gameObject.GetComponent<RectTransform>();
 
 						// Parenting again and moving the object to first sibling draws new glitter
 						// behind the ones already shown.
-						obj.transform.SetParent(null);
-						obj.transform.SetParent(this.gameObject.transform);
-						obj.transform.SetAsFirstSibling();
+						glitterObject.transform.SetParent(null);
+						glitterObject.transform.SetParent(this.gameObject.transform);
+						glitterObject.transform.SetAsFirstSibling();
 						
 						// Spawns across the full scaled width at the top edge, and deactivates at
 						// 50 units below the origin.
@@ -76,18 +76,18 @@ public class GlitterManager : MonoBehaviour {
 		if (lastActivatedIndex >= MAX_CNT_GLITTER) {
 			lastActivatedIndex = 0;
 		}
-		GameObject obj = (GameObject)glitters[lastActivatedIndex];
-		if (obj != null && !obj.activeSelf) {
-			return obj;
+		GameObject glitterObject = (GameObject)glitters[lastActivatedIndex];
+		if (glitterObject != null && !glitterObject.activeSelf) {
+			return glitterObject;
 		}
 		return null;
 	}
 
 	void InitGlitters() {
 		for (int i = 0; i < MAX_CNT_GLITTER; i++) {
-			GameObject obj = Instantiate(prefabGlitter);
-			glitters.Add(obj);
-			obj.transform.SetParent(this.gameObject.transform);
+			GameObject glitterObject = Instantiate(prefabGlitter);
+			glitters.Add(glitterObject);
+			glitterObject.transform.SetParent(this.gameObject.transform);
 		}
 	}
 

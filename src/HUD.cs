@@ -155,8 +155,8 @@ public class HUD : MonoBehaviour
             this.ShowConfigurationControls(true);
 
             TutorialText[] tutorialTexts = FindObjectsOfType<TutorialText>();
-            foreach (TutorialText text in tutorialTexts) { 
-                text.OnCinematicOpenDone();
+            foreach (TutorialText tutorialText in tutorialTexts) { 
+                tutorialText.OnCinematicOpenDone();
             }
 
         }
@@ -324,7 +324,7 @@ public class HUD : MonoBehaviour
         float windSpeed = 0.0f;
         windSpeed = GameEngineSingleton<PlayerProfile>.Instance.selectedLevelDefinition.windSpeed;
 
-        this.ShowWindInidicator(windSpeed);
+        this.ShowWindIndicator(windSpeed);
 
         if (windSpeed != 0)
         {
@@ -359,7 +359,7 @@ public class HUD : MonoBehaviour
     /// <summary>
     /// The box is shown only when there is wind, with exactly one direction bar for its sign.
     /// </summary>
-    private void ShowWindInidicator(float windSpeed)
+    private void ShowWindIndicator(float windSpeed)
     {
         if (windSpeed == 0)
         {

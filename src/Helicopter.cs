@@ -37,10 +37,10 @@ public class Helicopter : MonoBehaviour
                 // to spawnRandomOffsetY, so passes differ.
                 this.speed += Random.Range(-this.spawnOffsetSpeed, this.spawnOffsetSpeed);
 
-                Vector3 porsition = this.transform.position;
-                porsition.y += Random.Range(-this.spawnRandomOffsetY, this.spawnRandomOffsetY);
+                Vector3 position = this.transform.position;
+                position.y += Random.Range(-this.spawnRandomOffsetY, this.spawnRandomOffsetY);
 
-                this.transform.position = porsition;
+                this.transform.position = position;
             }
             else
             {

@@ -111,16 +111,16 @@ public class LandingPlatform : MonoBehaviour
     {
         this.landed = true;
 
-        Vector2 _V_VC_MainTex_Scrollans = this.planeLeft.material.GetVector("_V_VC_MainTex_Scroll");
+        Vector2 scrollSpeed = this.planeLeft.material.GetVector("_V_VC_MainTex_Scroll");
         // Bakes the scroll done so far into a fixed texture offset, so stopping the scroll does
         // not make the texture jump.
-        Vector2 _V_VC_MainTex_Scroll = new Vector2(_V_VC_MainTex_Scrollans.x * Time.timeSinceLevelLoad / 20, 0f);
+        Vector2 textureOffset = new Vector2(scrollSpeed.x * Time.timeSinceLevelLoad / 20, 0f);
 
         // Setting material on one renderer gives an instance, and the other plane shares it so
         // both change together.
         this.planeLeft.material = this.materialLandingArea;
         this.planeRight.sharedMaterial = this.planeLeft.material;
-        this.planeLeft.material.mainTextureOffset = _V_VC_MainTex_Scroll;
+        this.planeLeft.material.mainTextureOffset = textureOffset;
         this.planeLeft.material.SetVector("_V_VC_MainTex_Scroll", Vector2.zero);
 
         iTween.MoveBy(this.beamGameObject, new Vector3(0f, 100f, 0f), 100f);

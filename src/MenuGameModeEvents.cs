@@ -112,9 +112,9 @@ public class MenuGameModeEvents : Menu
 			if(GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.filterEvents.Length > 0)
 			{
 				// see if this event should be displayed
-				foreach(EventDefinition ed2 in GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.filterEvents)
+				foreach(EventDefinition filterEvent in GameEngineSingleton<PlayerProfile>.Instance.selectedGameModeDefinition.filterEvents)
 				{
-					if(ed2.eventName == ed.eventName)
+					if(filterEvent.eventName == ed.eventName)
 						found = true;
 
 					if(found == true)
@@ -239,9 +239,9 @@ public class MenuGameModeEvents : Menu
 				// A level is open if it is first, the previous level is finished, or it was
 				// unlocked by video. Example: levels A, B, C with only A finished give A and B
 				// open and C locked unless unlocked by video.
-				bool unlockedLevel = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, this.selectedEvent, ld);
+				bool unlockedByVideo = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, this.selectedEvent, ld);
 
-				if(isUnLocked == false && unlockedLevel == false)
+				if(isUnLocked == false && unlockedByVideo == false)
 				{
 					node.Lock();
 				}

@@ -143,9 +143,9 @@ public class MenuGameModeQuickGame : Menu
 			// does not stack handlers on a reused button.
 			node.onWatchVideoClicked = OnLevelUnlockVideoWatchClicked;
 
-			bool unlockedLevel = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, null, ld);
+			bool unlockedByVideo = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, null, ld);
 
-			if(isUnLocked == false && unlockedLevel == false)
+			if(isUnLocked == false && unlockedByVideo == false)
 			{
 				node.Lock();
 			}
@@ -203,10 +203,10 @@ public class MenuGameModeQuickGame : Menu
 		}
 	}
 
-	public void OnLevelChanged(int index, Transform transform)
+	public void OnLevelChanged(int index, Transform selectedPage)
 	{
 		// A null page clears the selection, which disables Next and saves nothing.
-		if(transform == null)
+		if(selectedPage == null)
 		{
 			// no item selected, clear selection
 			levelSelected = null;
@@ -215,7 +215,7 @@ public class MenuGameModeQuickGame : Menu
 		else
 		{
 			// an item is selected, set selection
-			PanelLevelNode node = transform.GetComponent<PanelLevelNode>();
+			PanelLevelNode node = selectedPage.GetComponent<PanelLevelNode>();
 
 			// set current level
 			this.levelSelected = node.levelDefinition;

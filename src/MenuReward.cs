@@ -124,9 +124,9 @@ public class MenuReward : Menu
     {
         if (type == -1)
         {
-            foreach (string str in System.Enum.GetNames(typeof(RewardConditionType)))
+            foreach (string conditionName in System.Enum.GetNames(typeof(RewardConditionType)))
             {
-                GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(str, 0);
+                GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt(conditionName, 0);
             }
 
             foreach (RewardItem rewardItem in GameEngineSingleton<RewardManager>.Instance.rewardItems)

@@ -196,12 +196,12 @@ public class NodeRewardItem : MonoBehaviour
 
             if (GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject == actionButton.gameObject && !GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject.activeSelf)
             {
-                foreach (Button actionButton2 in actionButtons)
+                foreach (Button fallbackButton in actionButtons)
                 {
-                    if (actionButton2.gameObject.activeSelf)
+                    if (fallbackButton.gameObject.activeSelf)
                     {
                         inputOnLostActionButton = true;
-                        GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = actionButton2.gameObject;
+                        GameEngineSingleton<GameEngineInput>.Instance.selectedGameObject = fallbackButton.gameObject;
                         break;
                     }
                 }

@@ -20,7 +20,7 @@ public class Parachute : MonoBehaviour
 	private const float kParachuteOpenPosY = 3.0f;
 
 	// The platform is not between the character and your feet since 3 meters on the platform is a little bit too early.
-	private const float kParachateClosePosY = 0.5f;
+	private const float kParachuteClosePosY = 0.5f;
 
 	private bool reachedMinimumParachuteFlySpeedY;
 
@@ -102,10 +102,10 @@ public class Parachute : MonoBehaviour
 				// Each rope's anchor is taken from a cloth vertex listed in the definition. Ropes
 				// beyond that list are left untouched.
 				Vector3 localPosition = vertices[parachuteDefinition_.ropeAnchorVertexIndex[i]];
-				Vector3 worldPostion = transform.TransformPoint(localPosition);
+				Vector3 worldPosition = transform.TransformPoint(localPosition);
 
-				lineRenderer.SetPosition(0, worldPostion);
-				lineRenderer.SetPosition(1, worldPostion);
+				lineRenderer.SetPosition(0, worldPosition);
+				lineRenderer.SetPosition(1, worldPosition);
 
 				// Ropes 0 and 1 run to the right hand and the rest to the left hand. Each line
 				// needs at least three positions.
@@ -138,9 +138,9 @@ public class Parachute : MonoBehaviour
 
 			// Horizontal damping maps the brake factor from 0–1 onto 0.9–1.0. A factor of 0.5
 			// keeps 95% of x speed each step.
-			float velX = GameEngineMath.ScaleValueWithSourceClamped(parachuteBrakeFactor, 0.0f, 1.0f, 0.9f, 1.0f);
+			float horizontalDamping = GameEngineMath.ScaleValueWithSourceClamped(parachuteBrakeFactor, 0.0f, 1.0f, 0.9f, 1.0f);
 			velocity.y *= parachuteBrakeFactor;
-			velocity.x *= velX;
+			velocity.x *= horizontalDamping;
 
 			if ( velocity.y > kMaxSpeedYParachute ) 
 			{
@@ -159,7 +159,7 @@ public class Parachute : MonoBehaviour
 		transform.localScale = new Vector3(kParachuteOpenStartScale, kParachuteOpenStartScale, kParachuteOpenStartScale);
 		// A world position is set here, but UpdateCloth later overwrites it with a local position
 		// as it animates.
-		transform.position = new Vector3(0.0f, kParachateClosePosY, 0.0f);
+		transform.position = new Vector3(0.0f, kParachuteClosePosY, 0.0f);
 		parachuteBrakeFactor = 1.0f;
 
 		updatingClothAcceleration = true;
@@ -210,7 +210,7 @@ public class Parachute : MonoBehaviour
 					transform.localScale = new Vector3(newScale, newScale, newScale);
 					float posY = GameEngineMath.ScaleValueWithSourceClamped(timeSinceParachuteStateChange,
 																			0.0f, kParachuteOpenTime,
-																			kParachateClosePosY, kParachuteOpenPosY);
+																			kParachuteClosePosY, kParachuteOpenPosY);
 					transform.localPosition = new Vector3(0.0f, posY, 0.0f);
 
 					if (timeSinceParachuteStateChange >= kParachuteOpenTime)

@@ -7,7 +7,7 @@ public class PlatformIndicatorPanel : MonoBehaviour {
 	public HUD hud;
 
 	private const float kArrowIndent = 55f;
-	private Vector2 canvasReferenceSolution;
+	private Vector2 canvasReferenceResolution;
 	private Player player;
 	private PlatformManager platformManager;
 	
@@ -26,7 +26,7 @@ public class PlatformIndicatorPanel : MonoBehaviour {
 	public void Awake() {
 		player = FindObjectOfType<Player>();
 		platformManager = FindObjectOfType<PlatformManager>();
-		canvasReferenceSolution = hud.GetComponent<CanvasScaler>().referenceResolution;
+		canvasReferenceResolution = hud.GetComponent<CanvasScaler>().referenceResolution;
 		showingIndicator = nextPlatformArrow.enabled;
 		screenRect = new Rect (0f, 0f, Screen.width, Screen.height);
 	}
@@ -70,8 +70,8 @@ public class PlatformIndicatorPanel : MonoBehaviour {
 			if (hasIntersection) {
 				// Maps from screen pixels to canvas reference units. With a 1080 pixel width and
 				// an 1920 reference width, x = 540 becomes 960.
-				float arrowPositionX = GameEngineMath.ScaleValueWithSource(intersection.x, 0f, Screen.width, 0f, canvasReferenceSolution.x);
-				float arrowPositionY = GameEngineMath.ScaleValueWithSource(intersection.y, 0f, Screen.height, 0f, canvasReferenceSolution.y);
+				float arrowPositionX = GameEngineMath.ScaleValueWithSource(intersection.x, 0f, Screen.width, 0f, canvasReferenceResolution.x);
+				float arrowPositionY = GameEngineMath.ScaleValueWithSource(intersection.y, 0f, Screen.height, 0f, canvasReferenceResolution.y);
 				nextPlatformArrow.rectTransform.anchoredPosition = new Vector3(arrowPositionX, arrowPositionY, 0f);
 				angleToPlatform.z = GameEngineMath.AngleFromToD(cameraPosition, platformPosition);
 				nextPlatformArrow.rectTransform.rotation = Quaternion.Euler(angleToPlatform);

@@ -84,10 +84,10 @@ public class PlatformManager : MonoBehaviour {
 			// Walks from the top down, so the first match is the highest untouched intermediate
 			// platform below referenceY.
 			for (int i = 0; i < count; i++) {
-				LandingPlatform tmpPlatform = platforms[i];
-				if (tmpPlatform.isIntermediate && !tmpPlatform.isTouched) {
-					if (tmpPlatform.gameObject.transform.position.y < referenceY) {
-						return tmpPlatform;
+				LandingPlatform platform = platforms[i];
+				if (platform.isIntermediate && !platform.isTouched) {
+					if (platform.gameObject.transform.position.y < referenceY) {
+						return platform;
 					}
 				}
 			}

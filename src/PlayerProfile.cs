@@ -89,14 +89,14 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
     public LevelDefinition GetNextLevel(GameModeDefinition gameMode, EventDefinition eventDefinition, LevelDefinition levelDefinition) {
         // if event is set, check in the events array, else in quick game array
         if(eventDefinition != null) {
-            int currentQuickGameLevelIndex = eventDefinition.levels.IndexOf(levelDefinition);
-            if(currentQuickGameLevelIndex == -1) {
+            int currentEventLevelIndex = eventDefinition.levels.IndexOf(levelDefinition);
+            if(currentEventLevelIndex == -1) {
                 return null;
             }
-            if(currentQuickGameLevelIndex + 1 >= eventDefinition.levels.Count) {
+            if(currentEventLevelIndex + 1 >= eventDefinition.levels.Count) {
                 return null;
             }
-            return eventDefinition.levels[currentQuickGameLevelIndex + 1];
+            return eventDefinition.levels[currentEventLevelIndex + 1];
         }
         else {
             int currentQuickGameLevelIndex = quickGameLevelDefinitions.IndexOf(levelDefinition);
@@ -363,9 +363,9 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
             platformIndex++;
         }
 
-        FlagInfo fi = flagInfos[platformIndex];
-        fi.isAvailable = true;
-        fi.position = position;
+        FlagInfo flagInfo = flagInfos[platformIndex];
+        flagInfo.isAvailable = true;
+        flagInfo.position = position;
     }
 
     public int GetFlagInfoCount() {

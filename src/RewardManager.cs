@@ -342,17 +342,17 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 			return 100;
 		}
 		
-		float eachValue = 0f;
+		float bestProgress = 0f;
 		
 		foreach(RewardCondition rewardCondition in rewardItem.conditions)
 		{
 			// Conditions are alternatives, so the one closest to being met counts.
 			// Example: 100 / 4 * 1 = 25. A valueRequired of 0 divides by zero and gives infinity
 			// or NaN.
-			eachValue = Mathf.Max(eachValue, 100f / rewardCondition.valueRequired * rewardCondition.valueCurrent);
+			bestProgress = Mathf.Max(bestProgress, 100f / rewardCondition.valueRequired * rewardCondition.valueCurrent);
 		}
 		
-		return eachValue;
+		return bestProgress;
 	}
 
 	public void OnProductPurchased(string productId)

@@ -28,11 +28,11 @@ public class TimeIndicator : MonoBehaviour
 	{
 		// Example: 12.345 s gives 1234, shown as "12.34"; a leading zero becomes a space, and
 		// times of 100 s or more lose their hundreds digit.
-		int decSec = (int)(timeLeft * 100);
-		int n5 = (decSec) % 10;
-		int n4 = (decSec / 10) % 10;
-		int n2 = (decSec / 100) % 10;
-		int n1 = (decSec / 1000) % 10;
+		int hundredths = (int)(timeLeft * 100);
+		int n5 = (hundredths) % 10;
+		int n4 = (hundredths / 10) % 10;
+		int n2 = (hundredths / 100) % 10;
+		int n1 = (hundredths / 1000) % 10;
 		labelText[4] = (char)('0' + n5);
 		labelText[3] = (char)('0' + n4);
 		labelText[1] = (char)('0' + n2);
