@@ -31,8 +31,7 @@ public List<CameraPathPoint> cameraPathPoints = new List<CameraPathPoint>();
 		defaultCameraDefinition = nextCameraDefinition;
 		cameraDistance = nextCameraDefinition.distance;
 		
-		CameraPathPoint[] points = FindObjectsOfType<CameraPathPoint>();
-		cameraPathPoints.AddRange(points);
+		cameraPathPoints.AddRange(FindObjectsOfType<CameraPathPoint>());
 		// The path runs in ascending y, so the first point is the lowest.
 		cameraPathPoints.Sort(new CameraPathPointComparer());
 		foreach (CameraPathPoint point in cameraPathPoints) {

@@ -77,9 +77,7 @@ public class Glitter : MonoBehaviour {
 	/// tint, speed, spin and size.
 	/// </summary>
 	public void Activate(float minX, float maxX, float actY, float deacY) {
-		float posX = Random.Range(minX,maxX);
-
-		transform.position = new Vector3(posX, actY);
+		transform.position = new Vector3(Random.Range(minX,maxX), actY);
 
 		Image img = GetComponent<Image> ();
 		// The integer overload of Random.Range excludes the upper bound, so this gives 0, 1 or 2.

@@ -38,10 +38,9 @@ public class GlitterManager : MonoBehaviour {
 			int iterNum = (int)(this.collectedDeltaTime / this.activationDelta);
 
 			for (int i = 0; i < iterNum; i++) {
-				int chance = Random.Range(0, 100);
 				// Each try spawns with a 10 percent chance from glitterChance; STD_GLITTER_CHANCE
 				// is never read.
-				if (chance < this.glitterChance) {
+				if (Random.Range(0, 100) < this.glitterChance) {
 					GameObject glitterObject = this.GetInactiveGlitter();
 					if (glitterObject != null) {
 						glitterObject.SetActive(true);

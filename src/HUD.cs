@@ -321,8 +321,7 @@ public class HUD : MonoBehaviour
 
     private void SetupWindIndicator()
     {
-        float windSpeed = 0.0f;
-        windSpeed = GameEngineSingleton<PlayerProfile>.Instance.selectedLevelDefinition.windSpeed;
+        float windSpeed = GameEngineSingleton<PlayerProfile>.Instance.selectedLevelDefinition.windSpeed;
 
         this.ShowWindIndicator(windSpeed);
 

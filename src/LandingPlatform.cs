@@ -131,8 +131,7 @@ public class LandingPlatform : MonoBehaviour
             // 1.5 seconds after that.
             this.Invoke("FadeOut", 1f);
             this.textTime.gameObject.SetActive(true);
-            float time = Global.global.hud.timeIndicator.timeLeft;
-            this.textTime.text = string.Empty + time.ToString("n2");
+            this.textTime.text = Global.global.hud.timeIndicator.timeLeft.ToString("n2");
         }
     }
 

@@ -83,8 +83,7 @@ public class MenuHeader : MonoBehaviour
         dialog.initialSelectedGameObject = dialog.panelButtonRight;
         dialog.onCloseIsLeft = true;
 
-        MenuManager menuManager = GameObject.Find("MenuManager").GetComponent<MenuManager>();
-        menuManager.PushMenu(dialog);
+        GameObject.Find("MenuManager").GetComponent<MenuManager>().PushMenu(dialog);
     }
 
     public void OnPurchase()

@@ -30,8 +30,7 @@ public class PlatformManager : MonoBehaviour {
 // Event
 
 	private void Awake() {
-		LandingPlatform[] tmpPlatforms = FindObjectsOfType<LandingPlatform>();
-		platforms.AddRange(tmpPlatforms);
+		platforms.AddRange(FindObjectsOfType<LandingPlatform>());
 		platforms.Sort(new LandingPlatformComparer());
 		// Throws if the scene has no LandingPlatform, because the list would be empty.
 		nextPlatform = platforms[0];
@@ -57,8 +56,7 @@ public class PlatformManager : MonoBehaviour {
 			int index = platforms.IndexOf(platform);
 			if (index != -1) {
 				while (++index < platforms.Count) {
-					LandingPlatform tmpPlatform = platforms[index];
-					if (!tmpPlatform.isTouched) {
+					if (!platforms[index].isTouched) {
 						foundNextPlatform = true;
 						break;
 					}

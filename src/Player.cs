@@ -319,8 +319,7 @@ public class Player : MonoBehaviour
 
 	private void ApplyCrashForce(Vector3 factor)
 	{
-		GameEngineAnimatedCharacter component = animatedCharacter.GetComponent<GameEngineAnimatedCharacter>();
-        foreach (Rigidbody rigidbody in component.ragdollBodyParts)
+        foreach (Rigidbody rigidbody in animatedCharacter.GetComponent<GameEngineAnimatedCharacter>().ragdollBodyParts)
 		{
 			Vector3 crashVelocity = speedBeforeCollision;
 			// Vertical crash speed is kept in full up to 30 and reduced to 75 percent at 70 or
@@ -656,15 +655,11 @@ public class Player : MonoBehaviour
 		{
 			if (playFootLeft)
 			{
-				int num = Random.Range(0, clipsFootLeft.Length);
-				AudioClip clip = clipsFootLeft[num];
-				audioFootstep.PlayOneShot(clip);
+				audioFootstep.PlayOneShot(clipsFootLeft[Random.Range(0, clipsFootLeft.Length)]);
 			}
 			else
 			{
-				int num2 = Random.Range(0, clipsFootRight.Length);
-				AudioClip clip2 = clipsFootRight[num2];
-				audioFootstep.PlayOneShot(clip2);
+				audioFootstep.PlayOneShot(clipsFootRight[Random.Range(0, clipsFootRight.Length)]);
 			}
 			playFootLeft = !playFootLeft;
 		}
@@ -993,8 +988,7 @@ public class Player : MonoBehaviour
 				float verticalSpeed = Mathf.Abs((!hasCollided) ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
 				float targetPitch = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 65f, 0.8f, 2.75f);
 				float newPitch = pitch * 0.8f + targetPitch * 0.2f;
-				float volume = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
-				audioAir.volume = volume;
+				audioAir.volume = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
 				audioAir.pitch = newPitch;
 			}
 		}
@@ -1142,8 +1136,7 @@ public class Player : MonoBehaviour
 						animator.SetFloat(blendHash, absRunSpeed);
 						if (!hasOverstepped)
 						{
-							float pitch = GameEngineMath.ScaleValueWithSourceClamped(absRunSpeed, 1f, kMaxRunSpeed, 0.975f, 1.45f);
-							audioFootstep.pitch = pitch;
+							audioFootstep.pitch = GameEngineMath.ScaleValueWithSourceClamped(absRunSpeed, 1f, kMaxRunSpeed, 0.975f, 1.45f);
 							animator.speed = GameEngineMath.ScaleValueWithSourceClamped(absRunSpeed, 1f, kMaxRunSpeed, runAnimationStartSpeed, 1.55f);
 						}
 						break;
@@ -1231,8 +1224,7 @@ public class Player : MonoBehaviour
 	{
 		// Ring buffer of kLastPositionCount entries. The counter keeps growing, and the modulo
 		// picks the slot to overwrite.
-		int num = lastPositionsRecorded % kLastPositionCount;
-		lastRunPositions[num] = pos;
+		lastRunPositions[lastPositionsRecorded % kLastPositionCount] = pos;
 		lastPositionsRecorded++;
 	}
 
@@ -1275,8 +1267,7 @@ public class Player : MonoBehaviour
 			Destroy(overstepCollider);
 			ragdollCharacter.EnableRagdoll();
 			ApplyCrashForce(velocityFactor);
-			Collider[] componentsInChildren = GetComponentsInChildren<Collider>();
-            foreach (Collider collider in componentsInChildren)
+            foreach (Collider collider in GetComponentsInChildren<Collider>())
             {
                 collider.material = collisionMaterial;
                 // Each ragdoll part forwards its collisions so the hit sounds in OnChildCollision
@@ -1290,12 +1281,10 @@ public class Player : MonoBehaviour
 			{
 				cape.transform.SetParent(animatedCharacter.bodyHead.gameObject.transform);
 				Cloth capeCloth = cape.GetComponent<Cloth>();
-				ClothSphereColliderPair item = new ClothSphereColliderPair(animatedCharacter.bodyHead.GetComponent<SphereCollider>());
-				ClothSphereColliderPair[] sphereColliders = new ClothSphereColliderPair[]
+				capeCloth.sphereColliders = new ClothSphereColliderPair[]
 				{
-					item
+					new ClothSphereColliderPair(animatedCharacter.bodyHead.GetComponent<SphereCollider>())
 				};
-				capeCloth.sphereColliders = sphereColliders;
 			}
 		}
 	}
@@ -1305,8 +1294,7 @@ public class Player : MonoBehaviour
 		if (Random.Range(1, 101) <= chance)
 		{
 			audioBones.pitch = Random.Range(0.95f, 1.05f);
-			AudioClip clip = clipsBone[Random.Range(0, clipsBone.Length)];
-			audioBones.PlayOneShot(clip);
+			audioBones.PlayOneShot(clipsBone[Random.Range(0, clipsBone.Length)]);
 			timeSinceBoneSound = 0f;
 		}
 	}
@@ -1334,13 +1322,11 @@ public class Player : MonoBehaviour
 		audioImpact.pitch = Random.Range(0.925f, 1.075f);
 		if (major)
 		{
-			int num = Random.Range(0, clipsImpactMajor.Length);
-			audioImpact.PlayOneShot(clipsImpactMajor[num]);
+			audioImpact.PlayOneShot(clipsImpactMajor[Random.Range(0, clipsImpactMajor.Length)]);
 		}
 		else
 		{
-			int num2 = Random.Range(0, clipsImpactMinor.Length);
-			audioImpact.PlayOneShot(clipsImpactMinor[num2]);
+			audioImpact.PlayOneShot(clipsImpactMinor[Random.Range(0, clipsImpactMinor.Length)]);
 		}
 		timeSinceCollisionSound = 0f;
 	}
@@ -1712,8 +1698,7 @@ public class Player : MonoBehaviour
 		{
 			if (timeSinceCollisionSound > 0.1f && magnitude > 25f)
 			{
-				bool flag = magnitude > 2500f;
-				if (flag)
+				if (magnitude > 2500f)
 				{
 					PlayImpact(true, 1f);
 					Puff(true);

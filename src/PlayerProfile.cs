@@ -198,8 +198,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
 
         // Key shape is "Stars.<prefix>.<event>.<level>", for example "Stars.Quick.Alps.L1"; it
         // defaults to 0.
-        int stars = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("Stars." + gameMode.gameSettingsStorageKeyPrefix + "." + (eventDefinition == null ? string.Empty : eventDefinition.eventName) + "." + levelDefinition.levelName, 0);
-        return stars;
+        return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("Stars." + gameMode.gameSettingsStorageKeyPrefix + "." + (eventDefinition == null ? string.Empty : eventDefinition.eventName) + "." + levelDefinition.levelName, 0);
     }
 
     public void SetLevelStars(GameModeDefinition gameMode, EventDefinition eventDefinition, LevelDefinition levelDefinition, int stars) {
@@ -218,8 +217,7 @@ public class PlayerProfile : GameEngineSingleton<PlayerProfile> {
             return 0;
         }
 
-        int accuracy = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("Accuracy." + gameMode.gameSettingsStorageKeyPrefix + "." + (eventDefinition == null ? string.Empty : eventDefinition.eventName) + "." + levelDefinition.levelName, 0);
-        return accuracy;
+        return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("Accuracy." + gameMode.gameSettingsStorageKeyPrefix + "." + (eventDefinition == null ? string.Empty : eventDefinition.eventName) + "." + levelDefinition.levelName, 0);
     }
 
     public void SetLevelAccuracy(GameModeDefinition gameMode, EventDefinition eventDefinition, LevelDefinition levelDefinition, int accuracy) {

@@ -65,8 +65,7 @@ public class RewardItem : ScriptableObject {
 
     public int videosWatched {
         get {
-            int videosWatched = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("ItemVideos_" + name, 0);
-            return videosWatched;
+            return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt("ItemVideos_" + name, 0);
         }
         set {
             GameEngineSingleton<GameEngineStorage>.Instance.plist.setInt("ItemVideos_" + name, value);

@@ -118,8 +118,7 @@ public class RewardManager : GameEngineSingleton<RewardManager>
 	
 	public int RewardCount(RewardConditionType type)
 	{
-		int count = GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(type.ToString(), 0);
-		return count;
+		return GameEngineSingleton<GameEngineStorage>.Instance.plist.getInt(type.ToString(), 0);
 	}
 	
 	/// <summary>
