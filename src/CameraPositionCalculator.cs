@@ -53,7 +53,7 @@ public class CameraPositionCalculator {
 	// Calculates where the camera should be, while adjusting the offset between the player's z and the camera's z.
 	// During free-fall, the offset will dynamically adjust, based on the player's momentum and relative position.
 	public Vector3 GetCameraPosition() {
-		if (enableModifications == false){
+		if (!enableModifications){
 			// After a collision the camera follows the hips instead of the body.
 			lastPosition = player.hasCollided ? player.trHips.transform.position : player.body.transform.position;
 			return lastPosition;
@@ -66,11 +66,11 @@ public class CameraPositionCalculator {
 		}
 		else {
 			// player is falling
-			if (Global.player.hasCollided == false){
+			if (!Global.player.hasCollided){
 				camPos = player.transform.position;
 
 				// While the player's wing is abouve the middle of the screen, adjust the offset, in order to see ahead.
-				if (highestOffsetYFound == false){
+				if (!highestOffsetYFound){
 					if (Camera.main.WorldToScreenPoint(player.transform.position).y < Screen.height * maxScreenOffset){
 						// Only downward speed counts: at -40 m/s with factor 0.1, the target
 						// offset is -4.

@@ -59,7 +59,7 @@ public class MenuButtonGameMode : MonoBehaviour
 		if(lockedByRewardItem != null)
 		{
 			// A reward item that is not rewardable never locks the button, even when not unlocked.
-			if(lockedByRewardItem.unlocked == false && lockedByRewardItem.isRewardable == true)
+			if(!lockedByRewardItem.unlocked && lockedByRewardItem.isRewardable)
 			{
 				DisableItem();
 			}
@@ -77,7 +77,7 @@ public class MenuButtonGameMode : MonoBehaviour
 
 	public void DisableItem()
 	{
-		if(this.hideIfLocked == true)
+		if(this.hideIfLocked)
 		{
 			// The alpha and interactable reset below still runs on the inactive object, so it is
 			// already fully visible when shown again.
@@ -86,7 +86,7 @@ public class MenuButtonGameMode : MonoBehaviour
 			this.canvasGroup.alpha = 1.0f;
 			this.canvasGroup.interactable = true;
 		}
-		else if(this.disableIfLocked == true)
+		else if(this.disableIfLocked)
 		{
 			this.canvasGroup.alpha = 0.3f;
 			this.canvasGroup.interactable = false;
@@ -97,14 +97,14 @@ public class MenuButtonGameMode : MonoBehaviour
 
 	public void EnableItem()
 	{
-		if(this.hideIfLocked == true)
+		if(this.hideIfLocked)
 		{
 			this.gameObject.SetActive(true);
 
 			this.canvasGroup.alpha = 1.0f;
 			this.canvasGroup.interactable = true;
 		}
-		else if(this.disableIfLocked == true)
+		else if(this.disableIfLocked)
 		{
 			this.canvasGroup.alpha = 1.0f;
 			this.canvasGroup.interactable = true;

@@ -117,11 +117,11 @@ public class MenuGameModeEvents : Menu
 					if(filterEvent.eventName == ed.eventName)
 						found = true;
 
-					if(found == true)
+					if(found)
 						break;
 				}
 
-				if(found == false)
+				if(!found)
 					continue;
 			}
 			else
@@ -241,7 +241,7 @@ public class MenuGameModeEvents : Menu
 				// open and C locked unless unlocked by video.
 				bool unlockedByVideo = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, this.selectedEvent, ld);
 
-				if(isUnLocked == false && unlockedByVideo == false)
+				if(!isUnLocked && !unlockedByVideo)
 				{
 					node.Lock();
 				}
@@ -374,7 +374,7 @@ public class MenuGameModeEvents : Menu
 	/// </summary>
 	void VerifySelection(string ok, string locked)
 	{
-		if(this.panelWelcome.gameObject.activeSelf == true)
+		if(this.panelWelcome.gameObject.activeSelf)
 		{
 			this.buttonNext.interactable = true;
 		}
@@ -403,7 +403,7 @@ public class MenuGameModeEvents : Menu
 		GameEngineSingleton<GameEngineAudio>.Instance.Click(false);
 		
 		// welcome
-		if(this.panelWelcome.gameObject.activeSelf == true)
+		if(this.panelWelcome.gameObject.activeSelf)
 		{
 			ShowEvents();
 			return;

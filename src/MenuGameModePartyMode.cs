@@ -212,7 +212,7 @@ public class MenuGameModePartyMode : Menu
         }
 
         InitializeStorage();
-        if (IsConfigurationValid()==false)
+        if (!IsConfigurationValid())
         {
             ShowPanelInfo();
         } else
@@ -278,7 +278,7 @@ public class MenuGameModePartyMode : Menu
 
         foreach (PartyModePlayer player in players)
         {
-            if (player.player.isEnabled == false) continue;
+            if (!player.player.isEnabled) continue;
             if (GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(player.player)>worstRank) worstRank = GameEngineSingleton<PlayerProfile>.Instance.ComputeRankingRound(player.player);
         }
 
@@ -348,7 +348,7 @@ public class MenuGameModePartyMode : Menu
 
                     // Mid-round, round rank and accuracy stay blank until that player has played;
                     // after a round ends all are shown.
-                    if (player.player.lastRoundPlayed < currentRound && (clearRoundOnStart == false)) 
+                    if (player.player.lastRoundPlayed < currentRound && !clearRoundOnStart) 
                     {
                         player.labelRankRound.text = string.Empty;
                         player.labelGoalsRound.gameObject.SetActive(false);
@@ -457,7 +457,7 @@ public class MenuGameModePartyMode : Menu
 
     public void UpdateConfiguration()
     {
-        if (IsConfigurationValid() == false)
+        if (!IsConfigurationValid())
         {
             labelNotConfigured.gameObject.SetActive(true);
             panelConfiguration.SetActive(false);
@@ -631,7 +631,7 @@ public class MenuGameModePartyMode : Menu
         GameEngineSingleton<GameEngineStorage>.Instance.Save();
         InitializeStorage();
 
-        if (IsConfigurationValid() == false)
+        if (!IsConfigurationValid())
         {
             ShowPanelInfo();
         }

@@ -145,7 +145,7 @@ public class MenuGameModeQuickGame : Menu
 
 			bool unlockedByVideo = PlayerProfile.Instance.IsLevelUnlockedByVideo(PlayerProfile.Instance.selectedGameModeDefinition, null, ld);
 
-			if(isUnLocked == false && unlockedByVideo == false)
+			if(!isUnLocked && !unlockedByVideo)
 			{
 				node.Lock();
 			}
@@ -282,7 +282,7 @@ public class MenuGameModeQuickGame : Menu
 	{
 		// never save locked levels
 		if(this.levelSelectedNode != null)
-		if(this.levelSelectedNode.IsLocked() == true)
+		if(this.levelSelectedNode.IsLocked())
 			return;
 
 		GameEngineSingleton<GameEngineStorage>.Instance.plist.setString(storageKey + "_Level", this.levelSelected == null ? null : this.levelSelected.name);

@@ -98,7 +98,7 @@ public class PlatformIndicatorPanel : MonoBehaviour {
 			showingIndicator = show;
 			// Forces the next visible frame to write the label, since the text may be stale from
 			// before it was hidden.
-			oldDistance = -1;;
+			oldDistance = -1;
 		}
 	}
 }

@@ -293,7 +293,7 @@ public class Player : MonoBehaviour
 
 	public bool HasLanded()
 	{
-		return !(finalLandingResult == LandingResult.None);
+		return finalLandingResult != LandingResult.None;
 	}
 
 	private void CreateTrails()
@@ -985,10 +985,10 @@ public class Player : MonoBehaviour
 				float pitch = audioAir.pitch;
 				// After a crash, the pelvis velocity drives the wind sound. Pitch blends 80
 				// percent of the previous value for smoothing.
-				float verticalSpeed = Mathf.Abs((!hasCollided) ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
+				float verticalSpeed = Mathf.Abs(!hasCollided ? body.velocity.y : animatedCharacter.bodyPelvis.velocity.y);
 				float targetPitch = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 65f, 0.8f, 2.75f);
 				float newPitch = pitch * 0.8f + targetPitch * 0.2f;
-				audioAir.volume = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 10f, (!hasCollided) ? 0.075f : 0f, (!hasCollided) ? initialAirVolume : (initialAirVolume * 0.8f));
+				audioAir.volume = GameEngineMath.ScaleValueWithSourceClamped(verticalSpeed, 0f, 10f, !hasCollided ? 0.075f : 0f, !hasCollided ? initialAirVolume : (initialAirVolume * 0.8f));
 				audioAir.pitch = newPitch;
 			}
 		}
@@ -1038,7 +1038,7 @@ public class Player : MonoBehaviour
 			ContractCollider(true);
 			// Only the default contraction mode re-extracts the collider on a one second timer.
 			// Other modes use -1, which leaves the FixedUpdate countdown switched off.
-			timeBeforeColliderExtract = ((jumpDefinition.contraction == default(JumpContraction)) ? 1 : -1);
+			timeBeforeColliderExtract = jumpDefinition.contraction == JumpContraction.Default ? 1 : -1;
 			animator.CrossFade(jumpDefinition.animationStateJump.name, jumpDefinition.animationStateJumpTransitionTime);
 			Rigidbody rigidbody = GetComponent<Rigidbody>();
 
@@ -1211,7 +1211,7 @@ public class Player : MonoBehaviour
 			{
 				// After a crash, the height is taken from the hips, because the root no longer
 				// follows the body.
-				float height = (!hasCollided) ? transform.position.y : trHips.position.y;
+				float height = !hasCollided ? transform.position.y : trHips.position.y;
 				if (height < -0.25f)
 				{
 					CommitSuicide();
@@ -1241,8 +1241,8 @@ public class Player : MonoBehaviour
 		{
 			// A trail lasts 0.25 s. Disabled trails get zero width and zero time so that nothing
 			// is drawn.
-			trailLeft.time = 0.75f * 0.333333343f;
-			trailRight.time = 0.75f * 0.333333343f;
+			trailLeft.time = 0.25f;
+			trailRight.time = 0.25f;
 		}
 		allowUpdateTrails = enable;
 	}
@@ -1339,15 +1339,7 @@ public class Player : MonoBehaviour
 			holder.transform.position = transform.position;
 			parachute.transform.SetParent(holder.transform, true);
 			// The detached canopy drifts upward 50 units over 20 s while it closes.
-			iTween.MoveBy(holder, iTween.Hash(new object[]
-			{
-				"amount",
-				new Vector3(0f, 50f, 0f),
-				"time",
-				20f,
-				"easetype",
-				iTween.EaseType.linear
-			}));
+			iTween.MoveBy(holder, iTween.Hash("amount", new Vector3(0f, 50f, 0f), "time", 20f, "easetype", iTween.EaseType.linear));
 			parachute.Close(time, 20f);
 			audioFootstep.PlayOneShot(clipParachute);
 		}
@@ -1726,11 +1718,11 @@ public class Player : MonoBehaviour
 	{
 		if (big)
 		{
-			Instantiate(particlePuff, (!hasCollided) ? body.transform.position : trHips.transform.position, Quaternion.identity);
+			Instantiate(particlePuff, !hasCollided ? body.transform.position : trHips.transform.position, Quaternion.identity);
 		}
 		else
 		{
-			Instantiate(particlePuffSmall, (!hasCollided) ? body.transform.position : trHips.transform.position, Quaternion.identity);
+			Instantiate(particlePuffSmall, !hasCollided ? body.transform.position : trHips.transform.position, Quaternion.identity);
 		}
 	}
 }
