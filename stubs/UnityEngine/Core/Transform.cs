@@ -44,9 +44,8 @@ namespace UnityEngine
 			get { return rotation * new Vector3(0f, 0f, 1f); }
 			set
 			{
-				float toDegrees = 180f / MathF.PI;
-				float pitch = -MathF.Atan2(value.y, MathF.Sqrt(value.x * value.x + value.z * value.z)) * toDegrees;
-				rotation = Quaternion.Euler(pitch, MathF.Atan2(value.x, value.z) * toDegrees, 0f);
+				float pitch = -MathF.Atan2(value.y, MathF.Sqrt(value.x * value.x + value.z * value.z)) * Mathf.Rad2Deg;
+				rotation = Quaternion.Euler(pitch, MathF.Atan2(value.x, value.z) * Mathf.Rad2Deg, 0f);
 			}
 		}
 
