@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The rules the jobs rest on, each group of cases through the game's own code.</summary>
+/// <summary>The rules the menus and levels rest on, each group of cases through the game's own code.</summary>
 public class RuleTests
 {
 	static RewardManager Rewards

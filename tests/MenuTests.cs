@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The Menu scene's jobs, each played through the example's commands.</summary>
-public class MenuJobTests
+/// <summary>What the Menu scene offers, each played through the example's commands.</summary>
+public class MenuTests
 {
 	static GameEngineAudio Audio
 	{

@@ -1,8 +1,8 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>The game-mode menus' jobs (select, quick game, events, party, rewards), played through the example's commands.</summary>
-public class ModeMenuJobTests
+/// <summary>What the game-mode menus offer (select, quick game, events, party, rewards), played through the example's commands.</summary>
+public class ModeMenuTests
 {
 	/// <summary>A fresh game with a counter reached and the rewards checked, as after playing.</summary>
 	static Play Reached(string counter, int value)

@@ -3,8 +3,8 @@ using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The level scenes' jobs, each played through the example's commands.</summary>
-public class LevelJobTests
+/// <summary>What the level scenes offer, each played through the example's commands.</summary>
+public class LevelTests
 {
 	const string walkBackAndRun = "tap|wait 1|tap|wait 2.5|tap";
 	const string landed = walkBackAndRun + "|wait 4.5|tap|wait 9";
