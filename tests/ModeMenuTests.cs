@@ -163,7 +163,7 @@ public class ModeMenuTests
 		Assert.Contains("9 NodeRewardItem", play.Show("ScrollViewRewards/Content"));
 		for (int i = 1; i < 10; i++)
 		{
-			Assert.True(RowItem(i - 1).unlocked == false || RowItem(i).unlocked, "locked rows first");
+			Assert.True(!RowItem(i - 1).unlocked || RowItem(i).unlocked, "locked rows first");
 		}
 
 		string salto = Row("JumpSalto");
