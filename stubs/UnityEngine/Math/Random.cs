@@ -5,7 +5,7 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 
-		/// <summary>Stand-in-only: makes later draws repeatable (tests).</summary>
+		/// <summary>Makes later draws repeatable; the tests seed it.</summary>
 		public static void InitState(int seed)
 		{
 			rng = new System.Random(seed);
